@@ -18,6 +18,7 @@ public class D88Utils {
 		BottomRight
 	}
 	public const string SCREENSHOT_FILENAME = "Screenshot";
+	public const int SEVENZEROS = 10000000;
 
 	public D88Utils ()
 	{

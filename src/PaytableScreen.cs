@@ -353,7 +353,7 @@ public class PaytableScreen : MonoBehaviour {
 	            SlotMachineDetails m_slotMachineDetails  = (SlotMachineDetails)dic[KEY_SLOT_DETAILS];
 				SlotAssetList slotAssetsList = (SlotAssetList)dic[KEY_SLOT_ASSETS_LIST];
 
-				List<ItemType> tileTypes = m_slotMachineDetails.ReelItems;
+				Dictionary<int,string> tileTypes = m_slotMachineDetails.ReelItems;
 
 				PayTable payTable = m_slotMachineDetails.PayTableDetails;
 

@@ -1,9 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using D88Analytics;
 using ChartboostSDK;
-using Soomla.Store;
 using UnityEngine.UI;
 using System;
 using System.IO;

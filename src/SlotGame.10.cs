@@ -330,8 +330,8 @@ public partial class SlotGame : MonoBehaviour
             if (stats != null)
             {
                 if ((stats._freeSpins == 0) ||
-                    (LevelManager.Instance.CurrentTier <= LevelTier.TierOne && stats._winnings < 25000) ||
-                    (LevelManager.Instance.CurrentTier > LevelTier.TierOne && stats._winnings < 250000))
+                    (LevelManager.Instance.CurrentTier <= PlayerLevelTier.Tier1 && stats._winnings < 25000) ||
+                    (LevelManager.Instance.CurrentTier > PlayerLevelTier.Tier1 && stats._winnings < 250000))
                 {
                     displayRV = true;
                 }

@@ -696,7 +696,7 @@ public partial class SlotGame : MonoBehaviour
 
             m_prevPopUpType = PopUpType.None;
             EnablePopup(PopUpType.Lobby);
-            m_lobbyPopupGO.SendMessage("DisableThemeBtns", false);
+            m_lobbyPopupGO.SendMessage("EnableLobbyButtons");
         }
         Dictionary<string, string> eventDict = new Dictionary<string, string>();
         eventDict.Add("Name", "Close");
@@ -797,7 +797,7 @@ public partial class SlotGame : MonoBehaviour
             {
                 m_activeAchDisplayGO.GetComponent<SessionMBannerData>().m_achNameTextGO.GetComponent<TextMesh>().text = achievementData.GetName();
                 m_activeAchDisplayGO.GetComponent<SessionMBannerData>().m_achRewardValueTextGO.GetComponent<TextMesh>().text = "+" + achievementData.GetMpointValue().ToString();
-                if(m_currentSlotAnim == SlotAnims.Spin) // Not spinning. we can display
+                if(m_currentSlotAnim == SlotAnims.None) // Not spinning. we can display
                 {
                     ShowSessionMAchievementPopup();
                 }

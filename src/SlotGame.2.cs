@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using P31RestKit;
 
 public partial class SlotGame : MonoBehaviour
 {
@@ -575,7 +574,7 @@ public partial class SlotGame : MonoBehaviour
 
            m_currentWhatsNewGO.transform.Find("NewMachine2/UnlockBtn/Button").GetComponent<Button>().m_onClickGO = gameObject;
 
-            MachineDetails machineDetail = m_lobbyPopupGO.GetComponent<LobbyScreen>().m_machineDetails[(int)Theme.Golden_Egg_Case];
+            MachineDetails machineDetail = m_lobbyPopupGO.GetComponent<LobbyScreen>().m_machineDetails[(int)Theme.Bunnies_And_Eggs];
             if (machineDetail != null)
             {
                 // A machine that is already unlocked, either outright or by time, turns the unlock
@@ -586,12 +585,12 @@ public partial class SlotGame : MonoBehaviour
                 }
             }
 
-            machineDetail = m_lobbyPopupGO.GetComponent<LobbyScreen>().m_machineDetails[(int)Theme.Camel_Craze];
+            machineDetail = m_lobbyPopupGO.GetComponent<LobbyScreen>().m_machineDetails[(int)Theme.Oriental_Temple];
             if (machineDetail != null)
             {
                 if (machineDetail.IsUnlocked || machineDetail.IsUnlockedByTime)
                 {
-                    m_currentWhatsNewGO.transform.Find("NewMachine1/UnlockBtn/Title").GetComponent<TextMesh>().text = "Play";
+                    m_currentWhatsNewGO.transform.Find("NewMachine2/UnlockBtn/Title").GetComponent<TextMesh>().text = "Play";
                 }
             }
         }

@@ -794,9 +794,9 @@ public partial class SlotGame : MonoBehaviour
         }
         else
         {
-            // A failure with DataSyncError.None shows no toast, but it still releases the wait and
+            // A failure with DataSyncError.NoError shows no toast, but it still releases the wait and
             // shows any pending notifications and screens.
-            if (errorCode != DataSyncError.None)
+            if (errorCode != DataSyncError.NoError)
             {
                 Toast.GetInstance.ShowToast(D88Utils.GetDataSyncErrorMsg(errorCode), 0.75f, 2f, 2f);
             }

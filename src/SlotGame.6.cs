@@ -4,7 +4,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
-using com.feelpersia;
 
 public partial class SlotGame: MonoBehaviour
 {
@@ -298,9 +297,9 @@ public partial class SlotGame: MonoBehaviour
             GameStatsManager.Instance.m_freeSpins = false;
 
             var matchType = GameStatsManager.Instance.m_freeSpinsType;
-            // Both uses the same values as Exact. Any other match type consumes the flag but
+            // Both uses the same values as Normal. Any other match type consumes the flag but
             // leaves the reels unchanged.
-            if (matchType == MatchType.Exact || matchType == MatchType.Both)
+            if (matchType == MatchType.Normal || matchType == MatchType.Both)
             {
                 switch (GameSaveManager.Instance.Theme)
                 {
@@ -484,9 +483,9 @@ public partial class SlotGame: MonoBehaviour
             GameStatsManager.Instance.m_bonusGame = false;
 
             var matchType = GameStatsManager.Instance.m_bonusMatchType;
-            // As with free spins, Both shares the Exact values, and an unmatched type leaves the
+            // As with free spins, Both shares the Normal values, and an unmatched type leaves the
             // reels unchanged.
-            if (matchType == MatchType.Exact || matchType == MatchType.Both)
+            if (matchType == MatchType.Normal || matchType == MatchType.Both)
             {
                 switch (GameSaveManager.Instance.Theme)
                 {
@@ -718,8 +717,8 @@ public partial class SlotGame: MonoBehaviour
                         if(!m_autoSpinActive || ConfigManager.Instance.MotiveTrigInAutoSpin)
                         {
                         ObsatixLogger.Log("SlotGame::CheckAndGenerateFakeWin() - Going to check conditions. m_NextFakeWinCheckSpinCounter = " + m_NextFakeWinCheckSpinCounter);
-                        WinBasedStats todaysTotalWin = GameStatsManager.Instance.GetCurSesStats();
-                        WinBasedStats yesterdayTotalWin = GameStatsManager.Instance.GetLastSesStats();
+                        StatsRecord todaysTotalWin = GameStatsManager.Instance.GetCurSesStats();
+                        StatsRecord yesterdayTotalWin = GameStatsManager.Instance.GetLastSesStats();
 
                         // Conditions are tried in order and the first match wins. A bonus comes
                         // first if there was none this session or last session. A big win needs no
@@ -957,7 +956,7 @@ public partial class SlotGame: MonoBehaviour
         {
             // In this mode the order of reels does not matter. The values are sorted first, so
             // equal items end up next to each other.
-            case PayLineMethod.PayLineFromAnywhere: 
+            case PayLineMethod.NonConsecutive: 
                 paylineValues.Sort();
             
                 tmpReelItemsList = new List<int>();
@@ -1154,8 +1153,8 @@ public partial class SlotGame: MonoBehaviour
                 {
                     Invoke("ResetMusicVolume" , 2.5f);
                 }
-                // Common sound mode plays a single stop sound, on the first reel only.
-                if(machineAudioProps.m_reelStopSoundType == ReelStopSoundType.Common)
+                // Combined sound mode plays a single stop sound, on the first reel only.
+                if(machineAudioProps.m_reelStopSoundType == ReelStopSoundType.Combined)
                 {
                     AudioManager.Instance.PlaySfx(machineAudioProps.m_reelSpinningStopSfx); 
                 }

@@ -93,7 +93,7 @@ public partial class SlotGame : MonoBehaviour
 		// capture (hide the popups) cannot capture in removebbfromscene as anim is getting halted in between
 		string filePath = D88Utils.GetScreenshotPersistentDataPath();
 		
-		CaptureScreenShot();
+		CaptureScreenShot(0f);
 		
 		// This polls until the screenshot file exists, so it waits indefinitely if the capture
 		// never writes that path. The reminder is hidden first so it stays out of the image.
@@ -523,7 +523,7 @@ public partial class SlotGame : MonoBehaviour
 		// total.
 		if(null!=m_jackpotWinCoinsTxt)
 		{
-			AnimateDigitsOnText(m_jackpotWinCoinsTxt.gameObject,0,totalWinAmount);
+			AnimateDigitsOnText(m_jackpotWinCoinsTxt.gameObject,0,totalWinAmount,true);
 		}
 	}
 	
@@ -772,7 +772,7 @@ public partial class SlotGame : MonoBehaviour
 			m_currentSlotAnim=SlotAnims.MegaWin;
 			if(null!=m_megaWinCoinsTxt)
 			{
-				AnimateDigitsOnText(m_megaWinCoinsTxt.gameObject,0,totalWinAmount);
+				AnimateDigitsOnText(m_megaWinCoinsTxt.gameObject,0,totalWinAmount,true);
 			}			
 		}
 		else if(totalWinAmount>=(5 * totalBetForCurrSpin))
@@ -783,7 +783,7 @@ public partial class SlotGame : MonoBehaviour
 				// The big win counter shows the amount before the booster multiplier, because
 				// AnimateWinTextAndMultipler later shows the boosted total. With a 2x booster and
 				// a 6,000 win, this counter animates to 3,000.
-				AnimateDigitsOnText(m_bigWinCoinsTxt.gameObject,0,(totalWinAmount / activeMultiFactor));
+				AnimateDigitsOnText(m_bigWinCoinsTxt.gameObject,0,(totalWinAmount / activeMultiFactor),true);
 			}
 		}
 		

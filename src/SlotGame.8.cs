@@ -5,8 +5,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using Mathf = D88Maths.D88Mathf;
-using P31RestKit;
-using D88Events;
 using FyberPlugin;
 using Parse;
 
@@ -639,7 +637,7 @@ public partial class SlotGame : MonoBehaviour
 
     /// <summary>
     /// Starts a paid or free spin. It does nothing while a popup is showing or while the previous
-    /// spin has not reached Done, so a second press during a spin never charges twice.
+    /// spin has not come back to None, so a second press during a spin never charges twice.
     /// </summary>
     void HandleSpin()
     {
@@ -647,7 +645,7 @@ public partial class SlotGame : MonoBehaviour
         {
             return;
         }
-        if(m_spinState != SpinState.Done)
+        if(m_spinState != SpinState.None)
         {
             return;
         }
@@ -760,7 +758,7 @@ public partial class SlotGame : MonoBehaviour
             if ( m_payLineWinInfo.Count > 0  )
             {
                 ReelMatchAnimation eScalingReels = GetMachineAnimAudioProps().m_reelMatchAnimation;
-                if (eScalingReels == ReelMatchAnimation.ScaleUp_Paralel )
+                if (eScalingReels == ReelMatchAnimation.ScaleUp_Default )
                 {
                     // Start seek to scale down previous scaled icons....
                     int nIndexOffset = m_slotMachineDetails.ReelItems.Count / 2;

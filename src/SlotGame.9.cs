@@ -3,7 +3,6 @@ using System.Collections;
 using System;
 using System.Collections.Generic;
 using FyberPlugin;
-using com.parse.obsatix;
 using System.Linq;
 
 public partial class SlotGame : MonoBehaviour
@@ -260,7 +259,7 @@ public partial class SlotGame : MonoBehaviour
 								break;
 
 						case PopUpType.RewardVideoSuccess:
-								Toast.GetInstance.ShowToast ("Claim Reward & Retry...");
+								Toast.GetInstance.ShowToast ("Claim Reward & Retry...", 0.75f);
 								break;
 
 						case PopUpType.BoostMenu:
@@ -284,7 +283,7 @@ public partial class SlotGame : MonoBehaviour
 								break;
 
 						case PopUpType.DataSyncPopup:
-								Toast.GetInstance.ShowToast ("Complete Data Sync...");
+								Toast.GetInstance.ShowToast ("Complete Data Sync...", 0.75f);
 								break;
 
 						case PopUpType.MiniGameList:
@@ -652,7 +651,7 @@ public partial class SlotGame : MonoBehaviour
 		{
 				ObsatixLogger.Log ("SlotGame::ShowQuitPopup() Called");
 			if (PlayerDataSyncManager.Instance.IsFetchInProgress) {
-					Toast.GetInstance.ShowToast ("Data Sync In Progress. Retry Later...");
+					Toast.GetInstance.ShowToast ("Data Sync In Progress. Retry Later...", 0.75f);
 				ObsatixLogger.Log ("SlotGame::ShowQuitPopup() DataSync in Progress. Do Nothing");
 					return;
 			}

@@ -1,24 +1,9 @@
 using UnityEngine;
 using System.Collections.Generic;
-using DoozyUI;
 using UnityEngine.UI;
 using System;
-using TapJoyProxy;
 using Parse;
 using SimpleJSON;
-using Fyber;
-
-//Items which slots must store in each line
-public class PayLineWinInfo
-{
-    public List<int> lineItemsIndex = new List<int>();
-    public int payLineIndex;							//unique line no
-    public int symbol;									//symbol on which win was generated
-    public int linesSuccessivePattern;					//pattern which defines how many successive symbols and how wide the pattern is spread
-    public int linesSuccessiveCount;
-    public long winAmount;
-    public bool payLineAnimRunning = false;		 		//whether particular payLine has payLine animation or not
-}
 
 public partial class SlotGame : MonoBehaviour
 {
@@ -90,21 +75,6 @@ public partial class SlotGame : MonoBehaviour
     //contains actual yPos of the items inside boundary to avoid extensive checking
     private List<float> m_visibleReelItemsYPositions;
 
-    /// <summary>
-    /// Reel spin phases; the values are listed in the order a spin moves through, from idle to
-    /// finalized, so keep new states in sequence.
-    /// </summary>
-    public enum SpinState
-    {
-        None = 0,
-        Stop,
-        Spin,
-        ReachingMaxSpeed,
-        StopPending,
-        Stopping,
-        Finalize,
-        CompleteFinalize
-    }
     private SpinState m_spinState;
 
     /// <summary>
@@ -437,8 +407,6 @@ public partial class SlotGame : MonoBehaviour
 
     private GameObject m_currentSpecialRewardPopup;
     private List<System.Object> m_specialRewardList;
-
-    private GameObject m_currentEarnCandyPopup;
 
     /// <summary>
     /// -1 means no booster multiplier has been active yet, so the first change always updates the

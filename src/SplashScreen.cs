@@ -176,8 +176,8 @@ public class SplashScreen : MonoBehaviour
 		//local data merged with cloud data or user is unregistered
 		//proceed to Load the game
 		float loadDelay = 0f;
-		// A failure with DATASAVE_OK gives no toast; the game loads in every case.
-		if (!bSuccess && errorCode != DataSyncError.DATASAVE_OK)
+		// A failure with NoError gives no toast; the game loads in every case.
+		if (!bSuccess && errorCode != DataSyncError.NoError)
 		{
 			Toast.GetInstance.ShowToast(D88Utils.GetDataSyncErrorMsg(errorCode), 0.3f, 2f, 2f);
 			loadDelay = 0.7f;

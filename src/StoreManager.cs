@@ -412,9 +412,9 @@ public class StoreManager : MonoBehaviour
                             SessionMManager.Instance.LogAction("vip tier iap");
                         }
                     }
-                    // COIN PACK items ids should lie between [2](COINPACK_1) and [8] (COINPACK_7)
+                    // COIN PACK items ids should lie between [2](COINPACK_1) and [8] (COINPACK_6)
                     else if (m_currentIAPItem >= IAPItems.CoinPack1
-                        && m_currentIAPItem <= IAPItems.CoinPack7)
+                        && m_currentIAPItem <= IAPItems.CoinPack6)
                     {
                         // consume the product
                         GoogleIAB.consumeProduct(m_currentPurchase);
@@ -426,9 +426,9 @@ public class StoreManager : MonoBehaviour
                             SessionMManager.Instance.LogAction("buy coins");
                         }
                     }
-                    // CANDY PACK items ids should lie between [9](CANDYPACK_1) and [16] (CANDYPACK_8)
+                    // CANDY PACK items ids should lie between [9](CANDYPACK_1) and [16] (CANDYPACK_6)
                     else if (m_currentIAPItem >= IAPItems.CandyPack1
-                        && m_currentIAPItem <= IAPItems.CandyPack8)
+                        && m_currentIAPItem <= IAPItems.CandyPack6)
                     {
                         // consume the product
                         GoogleIAB.consumeProduct(m_currentPurchase);
@@ -578,17 +578,17 @@ public class StoreManager : MonoBehaviour
                         UpdatePurchase();
 
                     }
-                        // COIN PACK items ids should lie between [2](COINPACK_1) and [8] (COINPACK_7)
+                        // COIN PACK items ids should lie between [2](COINPACK_1) and [8] (COINPACK_6)
                     else if (m_currentIAPItem >= IAPItems.CoinPack1
-                        && m_currentIAPItem <= IAPItems.CoinPack7)
+                        && m_currentIAPItem <= IAPItems.CoinPack6)
                     {
                         ObsatixLogger.Log("consume Called");
                         GoogleIAB.consumeProduct(m_currentPurchase);
                         m_purchaseState = PurchaseState.ConsumeStarted; 
                     }
-                        // CANDY PACK items ids should lie between [9](CANDYPACK_1) and [16] (CANDYPACK_8)
+                        // CANDY PACK items ids should lie between [9](CANDYPACK_1) and [16] (CANDYPACK_6)
                     else if (m_currentIAPItem >= IAPItems.CandyPack1
-                        && m_currentIAPItem <= IAPItems.CandyPack8)
+                        && m_currentIAPItem <= IAPItems.CandyPack6)
                     {
                         ObsatixLogger.Log("consume Called");
                         GoogleIAB.consumeProduct(m_currentPurchase);
@@ -795,7 +795,7 @@ public class StoreManager : MonoBehaviour
         {
             if (m_currentIAPSaleBanner.saleType == SaleType.CandyExtra || m_currentIAPSaleBanner.saleType == SaleType.CoinExtra)
             {
-                if (m_currentIAPSaleBanner.clickAction == ButtonAction.Store
+                if (m_currentIAPSaleBanner.clickAction == SaleClickAction.IAP
                      && m_currentIAPItem == m_currentIAPSaleBanner.iapItemId)
                 {
                     saleMx = m_currentIAPSaleBanner.saleMx;
@@ -809,8 +809,8 @@ public class StoreManager : MonoBehaviour
     void UpdatePurchase()
     {
         // COIN PACK  S
-        // items ids should lie between [2](COINPACK_1) and [8] (COINPACK_7)
-        if (m_currentIAPItem >= IAPItems.CoinPack1 && m_currentIAPItem <= IAPItems.CoinPack7)
+        // items ids should lie between [2](COINPACK_1) and [8] (COINPACK_6)
+        if (m_currentIAPItem >= IAPItems.CoinPack1 && m_currentIAPItem <= IAPItems.CoinPack6)
         {
             int quantity = GameConstants.COINPACKS_QUANTITY[(int)m_currentIAPItem - 2];
 
@@ -824,9 +824,9 @@ public class StoreManager : MonoBehaviour
             }
         }
             // CANDY PACK
-            // items ids should lie between [9](CANDYPACK_1) and [16] (CANDYPACK_8)
+            // items ids should lie between [9](CANDYPACK_1) and [16] (CANDYPACK_6)
         else if (m_currentIAPItem >= IAPItems.CandyPack1
-                && m_currentIAPItem <= IAPItems.CandyPack8)
+                && m_currentIAPItem <= IAPItems.CandyPack6)
         {
             int quantity = GameConstants.CANDYPACKS_QUANTITY[(int)m_currentIAPItem - 9];
 
@@ -1544,9 +1544,9 @@ public class StoreManager : MonoBehaviour
             category = "Item";
             affiliation = "VIPTier";
         }
-            // CANDY PACK items ids should lie between [9](CANDYPACK_1) and [16] (CANDYPACK_8)
+            // CANDY PACK items ids should lie between [9](CANDYPACK_1) and [16] (CANDYPACK_6)
         else if (m_currentIAPItem >= IAPItems.CandyPack1
-            && m_currentIAPItem <= IAPItems.CandyPack8)
+            && m_currentIAPItem <= IAPItems.CandyPack6)
         {
             category = "CandyPack";
         }

@@ -170,7 +170,7 @@ public class ThemeSpecificHandler : MonoBehaviour {
 				ObsatixLogger.Log("ThemeSpecificHandler :: Couldn't find Pretzel prefab in resource folder");
 			}
 		}
-		else if(GameSaveManager.Instance.Theme == Theme.FunFair_Holiday)
+		else if(GameSaveManager.Instance.Theme == Theme.Fun_Fair)
 		{
 			// The scene objects are looked up 0.1 s after Start. The idle animation starts at 0.5
 			// s, after the light lists have been filled.
@@ -464,7 +464,7 @@ public class ThemeSpecificHandler : MonoBehaviour {
 		//---
 
 		//FUN FAIR --------
-		if(GameSaveManager.Instance.Theme == Theme.FunFair_Holiday)
+		if(GameSaveManager.Instance.Theme == Theme.Fun_Fair)
 		{
 			if(eventType == GameEventType.Jackpot)
 			{
@@ -572,7 +572,7 @@ public class ThemeSpecificHandler : MonoBehaviour {
 				// The y is the negated world y of a quarter screen height from the bottom. With a
 				// centred camera this places the firecracker a quarter height above the centre.
 				Vector3 pos = new Vector3((-4f), -Camera.main.ScreenToWorldPoint((Vector3.zero + (Vector3.up * Screen.height )/4)).y, tempFireCracker.transform.position.z);
-				tempFireCracker.GetComponent<FirecrackerBehaviour>().SetFirecrackerProperty(pos, true);
+				tempFireCracker.GetComponent<FirecrackerBehaviour>().SetFirecrackerProperty(pos, true, null);
 				tempFireCracker.GetComponent<FirecrackerBehaviour>().SetFireCrackerLayer(tempFireCracker, "GameAnim");
 			}
 
@@ -582,12 +582,12 @@ public class ThemeSpecificHandler : MonoBehaviour {
 				// Jackpot fires two firecrackers at 1/7 and 6/7 of the screen width on the HUD
 				// layer. A mega win fires one at x = -4 on GameAnim.
 				Vector3 pos = new Vector3(Camera.main.ScreenToWorldPoint(Vector3.right * Screen.width/7).x, -Camera.main.ScreenToWorldPoint((Vector3.up * Screen.height )/4).y, tempFireCrackerLeft.transform.position.z);
-				tempFireCrackerLeft.GetComponent<FirecrackerBehaviour>().SetFirecrackerProperty(pos, true);
+				tempFireCrackerLeft.GetComponent<FirecrackerBehaviour>().SetFirecrackerProperty(pos, true, null);
 				tempFireCrackerLeft.GetComponent<FirecrackerBehaviour>().SetFireCrackerLayer(tempFireCrackerLeft, "HUD");
 				
 				GameObject tempFireCrackerRight = (GameObject)Instantiate(m_firecrackerPrefab);
 				Vector3 posRight = new Vector3(Camera.main.ScreenToWorldPoint(Vector3.right * Screen.width * (6/7f)).x, -Camera.main.ScreenToWorldPoint((Vector3.up * Screen.height )/4).y, tempFireCrackerRight.transform.position.z);
-				tempFireCrackerRight.GetComponent<FirecrackerBehaviour>().SetFirecrackerProperty(posRight, true);
+				tempFireCrackerRight.GetComponent<FirecrackerBehaviour>().SetFirecrackerProperty(posRight, true, null);
 				tempFireCrackerRight.GetComponent<FirecrackerBehaviour>().SetFireCrackerLayer(tempFireCrackerRight, "HUD");
 			}
 

@@ -512,7 +512,6 @@ public class TurkeySmashLogic : MonoBehaviour
 
     private void OnEndScreenStoreBtnClick()
     {
-        StopCoroutine("StartPlayAgainTimer");
         GameController.Instance.GameRefObject.SendMessage("SwitchMiniGameToCandyStore", MiniGameType.TurkeySmash);
     }
 

@@ -1,18 +1,3 @@
-public enum PlayerLevelTier
-{
-	Bronze,
-	Silver,
-	Gold,
-	Platinum,
-	Diamond,
-	Master,
-	Grand_Master,
-	/// <summary>
-	/// Count is the number of real tiers, not a tier itself, so keep it last when adding tiers.
-	/// </summary>
-	Count
-}
-
 public class LevelInfo
 {
 	public int xpRequired;

@@ -218,49 +218,6 @@ public static class GPGConst
 	public const string event_unlock_new_machine = "CgkIquG_r_4eEAIQHg";
 }
 
-public enum StatsSliderItems
-{
-	SessRTPPer,
-	TodayRTPPer,
-	
-   	SesWinPer,      // Win percentage this session
-	TodayWinPer,    // Win percentage today
-
-	LongestWinStreak,
-	LongestLoseStreak,
-	
-	TodayWinnings,
-	HighestDayWinnings,
-	
-	BiggestWin,
-	
-	JackpotsToday,
-	JackpotsThisWeek,
-	JackpotsThisMonth,
-	
-	MegaWinsThisWeek,
-	
-	BigWinsToday,
-	
-	FreeSpinsWonToday,
-	FreeSpinsWonThisWeek,
-	FreeSpinsWonThisMonth,
-	
-	TimeSinceLastJackpot,
-	TimeSinceLastFreeSpin,
-	
-	FreeCandyAllTime, // Free Candy Earned - all sessions
-	FreeCandyToday, // Free Candy today
-	
-	/// <summary>
-	/// Total equals 21, the number of slider items above it. TapMsg sits after Total, so it is
-	/// outside that count.
-	/// </summary>
-	Total,
-
-	TapMsg
-}
-
 public enum ValueComboType
 {
     NormalCombo,
@@ -365,20 +322,6 @@ public enum ShareType
 	MegaWin,
 	Ach,
 	Tell_A_Friend
-}
-
-public enum PromoType
-{
-	FacebookLike,
-	TwitterFollow,
-	WatchVideoCandy,
-	MachineInfoUnlockAsk,
-	MachineInfoUnlockRemind,
-	EarnCandy,
-	MultiplierPromo,
-	RateUs,
-    RemoveAds,
-    UnlockVIP
 }
 
 public enum BannerTheme

@@ -1,0 +1,9 @@
+namespace D88Maths
+{
+	/// <summary>
+	/// The game's maths helpers. SlotGame.8.cs aliases it as Mathf and calls nothing on it.
+	/// </summary>
+	public static class D88Mathf
+	{
+	}
+}
