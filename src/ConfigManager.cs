@@ -795,7 +795,7 @@ public class ConfigManager : MonoBehaviour
 			
 			string key = string.Empty;
 			key = KEY_CONFIG_FETCH_TTL;
-			m_parseConfig.TryGetValue<int>(key,out configFileTTL);
+			TryGetConfigValue<int>(key, ref configFileTTL);
 		}
 				
 		if (FirstConfigFetch ||
@@ -910,6 +910,20 @@ public class ConfigManager : MonoBehaviour
 	}
 
 	/// <summary>
+	/// Sets the field only when the config holds the key, so a missing key keeps the field's value.
+	/// </summary>
+	private bool TryGetConfigValue<T>(string key, ref T field)
+	{
+		T value;
+		if (!m_parseConfig.TryGetValue<T>(key, out value))
+		{
+			return false;
+		}
+		field = value;
+		return true;
+	}
+
+	/// <summary>
 	/// Copies config values into fields. A missing key leaves the current field value (the default,
 	/// or a value from an earlier parse) in place and only logs. A value of the wrong type makes
 	/// the direct casts below throw, which stops the rest of the parse.
@@ -959,7 +973,7 @@ public class ConfigManager : MonoBehaviour
 		}
 		
 		key = KEY_FREE_COINS;
-		if (!m_parseConfig.TryGetValue<int>(key, out m_freeCoins)) 
+		if (!TryGetConfigValue<int>(key, ref m_freeCoins)) 
 		{
 			ObsatixLogger.LogError("KEY_FREE_COINS could not get fetched Please check");
 		}
@@ -975,7 +989,7 @@ public class ConfigManager : MonoBehaviour
 		if (!GameConstants.IsTestModeOn()) 
 			
 		{
-			if (!m_parseConfig.TryGetValue<int>(key, out m_freeCoinsTimer)) 
+			if (!TryGetConfigValue<int>(key, ref m_freeCoinsTimer)) 
 			{
 				ObsatixLogger.LogError("KEY_FREE_COINS_TIMER could not get fetched Please check");
 			}
@@ -985,7 +999,7 @@ public class ConfigManager : MonoBehaviour
 			m_freeCoinsTimer = 30;
 		}
 		key = KEY_STARTING_BALANCE;
-		if (!m_parseConfig.TryGetValue<int>(key, out m_startingBalance)) 
+		if (!TryGetConfigValue<int>(key, ref m_startingBalance)) 
 		{
 			ObsatixLogger.LogError("KEY_STARTING_BALANCE could not get fetched Please check");
 		}
@@ -996,13 +1010,13 @@ public class ConfigManager : MonoBehaviour
 				m_startingBalance = FREE_COINS_UPPERLIMIT;
 		}
 		
-		if (!m_parseConfig.TryGetValue<int>(KEY_SESSION_THRESHOLD, out m_sessionThreshold)) 
+		if (!TryGetConfigValue<int>(KEY_SESSION_THRESHOLD, ref m_sessionThreshold)) 
 		{
 			ObsatixLogger.LogError("KEY_SESSION_THRESHOLD could not get fetched Please check");
 		}
 		
 		key = KEY_LOCAL_NOTIFICATIONS;
-		if (!m_parseConfig.TryGetValue<bool>(key, out m_isLocalNotificationsEnabled)) 
+		if (!TryGetConfigValue<bool>(key, ref m_isLocalNotificationsEnabled)) 
 		{
 			ObsatixLogger.LogError("KEY_LOCAL_NOTIFICATIONS could not get fetched Please check");
 		}
@@ -1111,7 +1125,7 @@ public class ConfigManager : MonoBehaviour
 		}
 
 		key = KEY_BEE7_ENABLED;
-		if (!m_parseConfig.TryGetValue<bool>(key, out m_bIsBee7On)) 
+		if (!TryGetConfigValue<bool>(key, ref m_bIsBee7On)) 
 		{
 			ObsatixLogger.LogError("KEY_BEE7_ENABLED could not get fetched Please check");
 		}

@@ -1,0 +1,100 @@
+// Runs the game from its start (the host, as `dotnet run --project host` does) on typed commands,
+// with a data folder of its own, and gives back what it printed and the prefs it kept.
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Text.Json;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = false, MaxParallelThreads = 4)]
+
+public sealed class GameRun
+{
+	public readonly string DataDir;
+	public string ParseDir;
+	public string Output = "";
+
+	public GameRun(string parseConfigJson = null)
+	{
+		DataDir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(DataDir);
+		ParseDir = Path.Combine(DataDir, "parse");
+		if (parseConfigJson != null)
+		{
+			File.WriteAllText(Path.Combine(DataDir, "parse-config.json"), parseConfigJson);
+		}
+	}
+
+	/// <summary>Starts the game (the named scene, or SplashScreen) and types the commands, one a line.</summary>
+	public string Play(string commands, string scene = null, int seed = 1)
+	{
+		string host = Path.Combine(AppContext.BaseDirectory, "Host.dll");
+		var psi = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false, WorkingDirectory = DataDir };
+		psi.ArgumentList.Add(host);
+		if (scene != null)
+		{
+			psi.ArgumentList.Add(scene);
+		}
+		psi.Environment["GAME_DATA_DIR"] = DataDir;
+		psi.Environment["PARSE_DATA_DIR"] = ParseDir;
+		psi.Environment["GAME_SEED"] = seed.ToString();
+		using (Process p = Process.Start(psi))
+		{
+			var err = p.StandardError.ReadToEndAsync();
+			var outp = p.StandardOutput.ReadToEndAsync();
+			p.StandardInput.Write(commands.Replace(";", "\n") + "\n");
+			p.StandardInput.Close();
+			if (!p.WaitForExit(240000))
+			{
+				p.Kill(true);
+				throw new TimeoutException("the game did not finish: " + commands);
+			}
+			Output = outp.Result + err.Result;
+		}
+		return Output;
+	}
+
+	/// <summary>The prefs the game kept (PlayerPrefs), as the data folder's playerprefs.json holds them.</summary>
+	public Dictionary<string, string> Prefs()
+	{
+		var prefs = new Dictionary<string, string>();
+		string file = Path.Combine(DataDir, "playerprefs.json");
+		if (!File.Exists(file))
+		{
+			return prefs;
+		}
+		using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file)))
+		{
+			foreach (JsonProperty kind in doc.RootElement.EnumerateObject())
+			{
+				foreach (JsonProperty kv in kind.Value.EnumerateObject())
+				{
+					prefs[kv.Name] = kv.Value.ValueKind == JsonValueKind.String ? kv.Value.GetString() : kv.Value.GetRawText();
+				}
+			}
+		}
+		return prefs;
+	}
+
+	public int PrefInt(string key)
+	{
+		string v;
+		return Prefs().TryGetValue(key, out v) ? int.Parse(v) : 0;
+	}
+
+	/// <summary>The text that `screen` printed last for the object whose path ends with the given name.</summary>
+	public string ScreenText(string pathEnd)
+	{
+		string found = null;
+		foreach (string line in Output.Split('\n'))
+		{
+			int colon = line.IndexOf(": ");
+			if (colon > 0 && line.Substring(0, colon).EndsWith(pathEnd))
+			{
+				found = line.Substring(colon + 2).TrimEnd('\r');
+			}
+		}
+		return found;
+	}
+}
