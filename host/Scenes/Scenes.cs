@@ -17,6 +17,7 @@ public static partial class Scenes
 	static void DescribeSlotGameAreas(SlotGame slot)
 	{
 		DescribeGameManagers(slot);
+		DescribeWelcome(slot);
 		DescribeLobby(slot);
 		DescribeMiniGames(slot);
 		DescribeThemeFeatures(slot);
@@ -45,6 +46,7 @@ public static partial class Scenes
 	}
 
 	static partial void DescribeGameManagers(SlotGame slot);
+	static partial void DescribeWelcome(SlotGame slot);
 	static partial void DescribeLobby(SlotGame slot);
 	static partial void DescribeMiniGames(SlotGame slot);
 	static partial void DescribeThemeFeatures(SlotGame slot);

@@ -1,5 +1,5 @@
 // The game's managers that sit in the SlotGame scene (the splash reaches them only behind null checks):
-// AudioManager and BoosterManager (kept across loads by their own Awake), LevelManager with its level-up
+// BoosterManager (kept across loads by its own Awake), LevelManager with its level-up
 // and level-info popups, AchievementsManager, BonusManager on the HUD bonus bar, ProfileManager with its
 // popup. Popup buttons send their messages to SlotGame, as its handlers expect.
 using UnityEngine;
@@ -8,7 +8,6 @@ public static partial class Scenes
 {
 	static partial void DescribeGameManagers(SlotGame slot)
 	{
-		new GameObject("AudioManager").AddComponent<AudioManager>();
 		new GameObject("AchievementsManager").AddComponent<AchievementsManager>();
 		ManagersBooster(slot);
 		ManagersLevel(slot);

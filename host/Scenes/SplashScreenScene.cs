@@ -1,6 +1,6 @@
 // The "SplashScreen" scene (index 0), described for the engine stand-in: the start screen, its
 // season decoration, the managers that live from the first frame (GameController, ConfigManager,
-// GPServicesManager, BranchManager), and InitializeGame with the inactive "Managers" object that it
+// GPServicesManager, AudioManager, BranchManager), and InitializeGame with the inactive "Managers" object that it
 // turns on once the config is fetched. Objects are named after the inspector field that holds them;
 // what is left unset here (art, store UI) is filled by the stand-in with blank objects.
 using UnityEngine;
@@ -45,6 +45,7 @@ public static partial class Scenes
 		gc.m_nyJackpotPromoUtils = gcGO.AddComponent<ShowFeatureUtils>();
 		Add<ConfigManager>("ConfigManager");
 		Add<GPServicesManager>("GPServicesManager");
+		Add<AudioManager>("AudioManager");
 		Add<BranchManager>("BranchManager");
 
 		// The start screen
