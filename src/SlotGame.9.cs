@@ -415,7 +415,7 @@ public partial class SlotGame : MonoBehaviour
 								m_txtInfo.text = GetAutoSpinsText ();
 							}
 						}
-					} else if (m_spinState == SpinState.Initialising) {
+					} else if (m_spinState == SpinState.None) {
 						if (m_autoSpinsAvailable > 0) {
 							if (!IsAutoSpinPaused ()) {
 								HandleSpin ();

@@ -72,8 +72,6 @@ public static partial class Scenes
 		BuildSlotGenericPopup(slot);
 		LobbyScreen lobby = BuildSlotLobbyPopup(slot);
 
-		// The player's level and XP, read on every spin (the scene's own manager, not kept across scenes)
-		new GameObject("LevelManager").AddComponent<LevelManager>();
 		ThemeSpecificHandler theme = new GameObject("ThemeSpecificHandler").AddComponent<ThemeSpecificHandler>();
 		theme.m_betMaxBtn = slot.m_btnBetMaxGO;
 		new GameObject("PromoManager").AddComponent<PromoManager>().m_lobbyScreenGO = lobby;
@@ -117,6 +115,9 @@ public static partial class Scenes
 		slot.m_freeSpinGO = SlotBtn("m_freeSpinGO", slot.m_animHolderGO, "FREE SPINS!", slot.gameObject, "OnSlotGameAnimClicked").gameObject;
 		slot.m_freeSpinGO.SetActive(false);
 		slot.m_freeSpinsTxt = SlotText("m_freeSpinsTxt", slot.m_freeSpinGO);
+		// Shown for a second before a won bonus game opens; auto spin waits while it is up
+		slot.m_miniGameStartImgGO = SlotGo("m_miniGameStartImgGO", slot.m_animHolderGO, false);
+		SlotText("Title", slot.m_miniGameStartImgGO, "BONUS GAME!");
 	}
 
 	// An inactive win animation that a tap closes, with the amount the code counts up
