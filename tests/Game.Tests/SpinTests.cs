@@ -1,0 +1,59 @@
+// Job [F]: a player spins a machine and is paid for what lands; the machine table it rests on.
+using UnityEngine;
+using Xunit;
+
+public class SpinTests
+{
+	const string ToTheMachine = "wait 3;tap m_LaterBtnGO;wait 6;tap m_collectBtn;wait 2;";
+
+	[Fact]
+	public void ASpinTakesTheBetAndAWinningSpinPaysItsWin()
+	{
+		var run = new GameRun();
+		run.Play(ToTheMachine + "screen;tap m_btnSpinGO;wait 8;screen", seed: 1);
+		Assert.Equal("75", run.ScreenText("HUD/m_txtTotalBetAmountGO"));
+		Assert.Equal("50", run.ScreenText("HUD/m_txtWinAmountGO"));
+		Assert.Equal("4,975", run.ScreenText("HUD/m_txtTotalCoinsGO"));
+	}
+
+	[Fact]
+	public void BetAndLinesChangeTheTotalBetAndAreKeptPerMachine()
+	{
+		var run = new GameRun();
+		run.Play(ToTheMachine + "tap m_btnIncreaseBetGO;tap m_btnIncreasePayLinesGO;wait 1;screen");
+		Assert.Equal("50", run.ScreenText("HUD/m_txtBetAmountGO"));
+		Assert.Equal("4", run.ScreenText("HUD/m_txtPayLinesGO"));
+		Assert.Equal("200", run.ScreenText("HUD/m_txtTotalBetAmountGO"));
+
+		run.Play("wait 3;tap m_LaterBtnGO;wait 6;screen");
+		Assert.Equal("200", run.ScreenText("HUD/m_txtTotalBetAmountGO"));
+	}
+
+	[Fact]
+	public void WithFewerCoinsThanTheBetTheOutOfCoinsPopupOpensInsteadOfASpin()
+	{
+		var run = new GameRun("{\"startingBalance\": 100}");
+		run.Play(ToTheMachine + "tap m_btnBetMaxGO;wait 2;screen");
+		Assert.Contains("OUT OF COINS", run.Output);
+		Assert.Equal("100", run.ScreenText("HUD/m_txtTotalCoinsGO"));
+	}
+
+	[Fact]
+	public void TheTableParserReadsEverySection()
+	{
+		var table = (TextAsset)Resources.Load("MachineConfigs/fun_fair", typeof(TextAsset));
+		var details = new SlotMachineDetails();
+		Assert.True(new SlotMachineDetailsParser().ReadMachineDetailsFromFile(table, ref details));
+		Assert.Equal("JACKPOT", details.ReelItems[0]);
+		Assert.Equal(8, details.ReelItems.Count);
+		Assert.Equal(3, details.TotalReels);
+		Assert.Equal(51, details.RandomSeed);
+		Assert.Equal(5, details.PayLines.Count);
+		Assert.Equal(new[] { 25, 50, 75, 100 }, details.BetValues);
+		Assert.Equal(6, details.ScatterIndex);
+		Assert.Equal(MatchType.Both, details.FreeSpinType);
+		Assert.Equal(10, details.FreeSpinsRewardsList[0].m_rewardSpins);
+		Assert.Equal(MiniGameType.Spinner, details.BonusRewardsList[0].m_miniGameType);
+		Assert.True(details.PayTableDetails.PayAmountPerScenarioInfo.ContainsKey("000"));
+	}
+}
