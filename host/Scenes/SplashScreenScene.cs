@@ -120,14 +120,6 @@ public static partial class Scenes
 		sessionM.gameObject.AddComponent<SessionMListenerSlots>();
 		sessionM.m_SessionMGO = Go("m_SessionMGO", sessionM.gameObject, false);
 		Add<StatsSliderManager>("StatsSliderManager", managers);
-		// The store stays closed (m_storeGO inactive) until the game opens it; its read-outs sit in it
-		StoreManager store = Add<StoreManager>("StoreManager", managers);
-		store.m_storeGO = Go("m_storeGO", store.gameObject, false);
-		store.m_CoinCountCoinStoreTextUI = Text("m_CoinCountCoinStoreTextUI", store.m_storeGO).GetComponent<TextMesh>();
-		store.m_CandyCountCandyStoreTextUI = Text("m_CandyCountCandyStoreTextUI", store.m_storeGO).GetComponent<TextMesh>();
-		store.m_BoosterButtonAreaTextMultiplers = new TextMesh[System.Enum.GetValues(typeof(MultiplierType)).Length];
-		for (int i = 0; i < store.m_BoosterButtonAreaTextMultiplers.Length; i++)
-			store.m_BoosterButtonAreaTextMultiplers[i] = Text("m_BoosterButtonAreaTextMultiplers" + i, store.m_storeGO).GetComponent<TextMesh>();
 		Add<ShareGame>("ShareGame", managers);
 		ChartBoostManager chartBoost = Add<ChartBoostManager>("ChartBoostManager", managers);
 		chartBoost.gameObject.AddComponent<ChartBoostEventListener>();

@@ -1,0 +1,38 @@
+// Job [O]: promotions and sale banners, from the program's start with a config holding sales
+// (one live, one past its dates, one outside its spend limit) and a store combo on sale.
+using Xunit;
+
+public class PromosTests
+{
+	public const string SaleConfig = @"{""sale2"": {""on"": true, ""start"": ""01-01-20 00:00"", ""end"": ""31-12-35 23:59"", ""sales"": [{""start"": ""01-01-20 00:00"", ""end"": ""31-12-35 23:59"", ""type"": ""CoinExtra"", ""theme"": ""LimitedTime1"", ""viponly"": false, ""showDirect"": true, ""storeIndex"": [], ""metaData"": """", ""oQty"": 250000, ""fQty"": 500000, ""oPrc"": 2, ""fPrc"": 2, ""saleMx"": 2, ""expSecs"": 3600, ""target"": ""CoinStore"", ""itemId"": ""CoinPack2"", ""url"": """", ""iapLimit"": [{""min"": 0, ""max"": 100, ""type"": ""AllTime""}]}, {""start"": ""01-01-20 00:00"", ""end"": ""01-01-21 00:00"", ""type"": ""CandyExtra"", ""theme"": ""CandySale"", ""viponly"": false, ""showDirect"": true, ""storeIndex"": [], ""metaData"": """", ""oQty"": 100, ""fQty"": 300, ""oPrc"": 1, ""fPrc"": 1, ""saleMx"": 3, ""expSecs"": 3600, ""target"": ""CandyStore"", ""itemId"": ""CandyPack1"", ""url"": """"}, {""start"": ""01-01-20 00:00"", ""end"": ""31-12-35 23:59"", ""type"": ""CandyExtra"", ""theme"": ""MegaSaleX"", ""viponly"": false, ""showDirect"": false, ""storeIndex"": [], ""metaData"": """", ""oQty"": 100, ""fQty"": 300, ""oPrc"": 1, ""fPrc"": 1, ""saleMx"": 3, ""expSecs"": 3600, ""target"": ""CandyStore"", ""itemId"": ""CandyPack1"", ""url"": """", ""iapLimit"": [{""min"": 5, ""max"": 100, ""type"": ""AllTime""}]}], ""storecombo"": {""type"": ""StoreCombo_Sale"", ""start"": ""01-01-20 00:00"", ""end"": ""31-12-35 23:59"", ""viponly"": false}, ""combo"": {""sale"": true, ""start"": ""01-01-20 00:00"", ""end"": ""31-12-35 23:59"", ""viponly"": false, ""showDirect"": true, ""oPrc"": 14.99, ""fPrc"": 9.99, ""itemId"": ""StoreCombo_Sale"", ""qtyCoins"": 1000000, ""qtyCandy"": 1000}}}";
+	// The same, with a remote-image banner first
+	const string RemoteConfig = @"{""sale2"": {""on"": true, ""start"": ""01-01-20 00:00"", ""end"": ""31-12-35 23:59"", ""sales"": [{""start"": ""01-01-20 00:00"", ""end"": ""31-12-35 23:59"", ""type"": ""CoinExtra"", ""theme"": ""RemoteUrl"", ""viponly"": false, ""showDirect"": false, ""storeIndex"": [], ""metaData"": """", ""oQty"": 0, ""fQty"": 0, ""oPrc"": 0, ""fPrc"": 0, ""saleMx"": 1, ""expSecs"": 3600, ""target"": ""CoinStore"", ""itemId"": ""CoinPack2"", ""url"": ""example.invalid/sale/banner.png""}, {""start"": ""01-01-20 00:00"", ""end"": ""31-12-35 23:59"", ""type"": ""CoinExtra"", ""theme"": ""LimitedTime1"", ""viponly"": false, ""showDirect"": true, ""storeIndex"": [], ""metaData"": """", ""oQty"": 250000, ""fQty"": 500000, ""oPrc"": 2, ""fPrc"": 2, ""saleMx"": 2, ""expSecs"": 3600, ""target"": ""CoinStore"", ""itemId"": ""CoinPack2"", ""url"": """", ""iapLimit"": [{""min"": 0, ""max"": 100, ""type"": ""AllTime""}]}, {""start"": ""01-01-20 00:00"", ""end"": ""01-01-21 00:00"", ""type"": ""CandyExtra"", ""theme"": ""CandySale"", ""viponly"": false, ""showDirect"": true, ""storeIndex"": [], ""metaData"": """", ""oQty"": 100, ""fQty"": 300, ""oPrc"": 1, ""fPrc"": 1, ""saleMx"": 3, ""expSecs"": 3600, ""target"": ""CandyStore"", ""itemId"": ""CandyPack1"", ""url"": """"}, {""start"": ""01-01-20 00:00"", ""end"": ""31-12-35 23:59"", ""type"": ""CandyExtra"", ""theme"": ""MegaSaleX"", ""viponly"": false, ""showDirect"": false, ""storeIndex"": [], ""metaData"": """", ""oQty"": 100, ""fQty"": 300, ""oPrc"": 1, ""fPrc"": 1, ""saleMx"": 3, ""expSecs"": 3600, ""target"": ""CandyStore"", ""itemId"": ""CandyPack1"", ""url"": """", ""iapLimit"": [{""min"": 5, ""max"": 100, ""type"": ""AllTime""}]}], ""storecombo"": {""type"": ""StoreCombo_Sale"", ""start"": ""01-01-20 00:00"", ""end"": ""31-12-35 23:59"", ""viponly"": false}, ""combo"": {""sale"": true, ""start"": ""01-01-20 00:00"", ""end"": ""31-12-35 23:59"", ""viponly"": false, ""showDirect"": true, ""oPrc"": 14.99, ""fPrc"": 9.99, ""itemId"": ""StoreCombo_Sale"", ""qtyCoins"": 1000000, ""qtyCandy"": 1000}}}";
+	const string SixthSession = "{\"ints\":{\"SessionId\":5},\"floats\":{},\"strings\":{}}";
+
+	[Fact]
+	public void LiveSaleShowsItsBannerAndOpensTheStoreWithItsMultiplier()
+	{
+		var run = new GameRun(SaleConfig);
+		System.IO.File.WriteAllText(System.IO.Path.Combine(run.DataDir, "playerprefs.json"), SixthSession);
+		run.Play("wait 3;tap m_LaterBtnGO;wait 5;tap m_collectBtn;wait 4;screen;tap BuyBtn;wait 2;screen;tap CoinPack2;wait 2;screen");
+		Assert.Equal("500,000", run.ScreenText("SaleBannerLimitedTime1(Clone)/MainCanvas/InfoArea/FinalValue"));
+		Assert.Equal("Only $2.00", run.ScreenText("InfoArea/Price"));
+		Assert.StartsWith("0:59:", run.ScreenText("TimerArea/Text"));
+		Assert.DoesNotContain("BannerType=CandySale", run.Output);
+		Assert.DoesNotContain("BannerType=MegaSaleX", run.Output);
+		Assert.Equal("500,000", run.ScreenText("CoinPack2/ExtraSaleArea/FinalAmount2"));
+		Assert.Equal("$9.99", run.ScreenText("m_buyAreaStoreCombo1/BuyButton/PriceText"));
+		Assert.Contains("[Billing] purchase of com.obsatix.carnivalslots.coinpack2 failed: user cancelled", run.Output);
+		Assert.Equal("5,000", run.ScreenText("HUD/m_txtTotalCoinsGO"));
+	}
+
+	[Fact]
+	public void ARemoteBannerThatCannotBeFetchedGivesWayToTheNext()
+	{
+		var run = new GameRun(RemoteConfig);
+		System.IO.File.WriteAllText(System.IO.Path.Combine(run.DataDir, "playerprefs.json"), SixthSession);
+		run.Play("wait 3;tap m_LaterBtnGO;wait 5;tap m_collectBtn;wait 4;screen");
+		Assert.DoesNotContain("BannerType=RemoteUrl", run.Output);
+		Assert.Equal("500,000", run.ScreenText("SaleBannerLimitedTime1(Clone)/MainCanvas/InfoArea/FinalValue"));
+	}
+}

@@ -1,0 +1,84 @@
+// Job [K]: the store, boosters and purchases. Billing answers unpaid; only the in-process test below
+// makes purchases succeed, through the billing stand-in's test-only call.
+using System;
+using System.IO;
+using Prime31;
+using UnityEngine;
+using Xunit;
+
+public class StoreTests
+{
+	const string Play = "wait 3;tap m_LaterBtnGO;wait 5;tap m_collectBtn;wait 3;";
+
+	[Fact]
+	public void UnpaidPackPurchaseCreditsNothingWhileABoosterIsBoughtWithCandy()
+	{
+		var run = new GameRun();
+		run.Play(Play + "tap m_btnAddCoinsGO;wait 2;screen;tap CoinPack2;wait 2;screen;tap m_BoosterSectionButton;wait 1;"
+			+ "tap BoosterPack_M_2x;wait 1;tap Theme3_Btn2;wait 3;screen;tap m_closeAddCoinsPopupBtn;wait 2;"
+			+ "tap m_btnMenuGO;wait 1;tap m_settingsBtn;wait 1;tap RestoreBtn;wait 2;screen");
+		Assert.Contains("[Billing] purchase of com.obsatix.carnivalslots.coinpack2 failed: user cancelled", run.Output);
+		Assert.Equal("250,000", run.ScreenText("CoinPack2/MainArea/FinalAmount"));
+		Assert.Equal("$2", run.ScreenText("CoinPack2/MainArea/FinalPrice"));
+		Assert.Equal("5,000", run.ScreenText("HUD/m_txtTotalCoinsGO"));
+		Assert.Equal("0", run.ScreenText("HUD/m_txtTotalCandyGO"));
+		Assert.Equal("5", run.ScreenText("m_boosterBalanceM_2x/Count"));
+		string removeAds;
+		Assert.False(run.Prefs().TryGetValue("RemoveAdsPurchased", out removeAds) && removeAds == "true");
+	}
+
+	// The engine runs in this process (billing's test-only call works only here); game singletons
+	// live for the process, so this is the one in-process start.
+	[Fact]
+	public void PaidPurchasesCreditThePackTimesTheSaleAndSetVipAndRemoveAds()
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dir);
+		File.WriteAllText(Path.Combine(dir, "parse-config.json"), PromosTests.SaleConfig);
+		File.WriteAllText(Path.Combine(dir, "playerprefs.json"), "{\"ints\":{\"SessionId\":5},\"floats\":{},\"strings\":{}}");
+		Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
+		Environment.SetEnvironmentVariable("PARSE_DATA_DIR", Path.Combine(dir, "parse"));
+		Scenes.RegisterAll();
+		StandIn.Reset();
+		StandIn.Start("SplashScreen");
+		StandIn.Wait(3);
+		Tap("m_LaterBtnGO", 5);
+		Tap("m_collectBtn", 3);
+		Tap("BuyBtn", 2);		// the x2 coin sale banner opens the coin store
+
+		int xp = LevelManager.Instance.TotalXP;
+		GoogleIAB.TestOnlySucceedNextPurchase();
+		Tap("CoinPack2", 2);
+		Assert.Equal(5000 + 2 * 250000, GameSaveManager.Instance.TotalCoins);
+		Assert.Equal(1.99f, GameStatsManager.Instance.TotalPurchaseAmount, 3);
+		Assert.True(LevelManager.Instance.TotalXP > xp);
+		Assert.Null(StandIn.Find("PromoBannerVIP(Clone)"));
+
+		// No candy sale: exactly the pack; the purchase total passes 2, so the VIP promo shows
+		Tap("m_CandySectionButton", 1);
+		GoogleIAB.TestOnlySucceedNextPurchase();
+		Tap("CandyPack2", 2);
+		Assert.Equal(10 + 220, GameSaveManager.Instance.TotalCandy);
+		Tap("m_closeAddCoinsPopupBtn", 3);
+		Assert.NotNull(StandIn.Find("PromoBannerVIP(Clone)"));
+
+		GoogleIAB.TestOnlySucceedNextPurchase();
+		Tap("PromoBannerVIP(Clone)/MainCanvas/BuyBtn", 2);
+		Assert.Equal(PlayerLevelTier.TierVIP, LevelManager.Instance.CurrentTier);
+
+		Tap("PromoBannerVIP(Clone)/MainCanvas/CloseButton", 1);
+		Tap("m_btnMenuGO", 1);
+		GoogleIAB.TestOnlySucceedNextPurchase();
+		Tap("m_RemoveAdsBtn", 2);
+		Assert.True(GameSaveManager.Instance.RemoveAdsPurchased);
+		Assert.Equal(5000 + 2 * 250000, GameSaveManager.Instance.TotalCoins);
+	}
+
+	static void Tap(string name, float wait)
+	{
+		GameObject go = StandIn.Find(name);
+		Assert.True(go != null, "not on screen: " + name);
+		StandIn.Tap(go);
+		StandIn.Wait(wait);
+	}
+}
