@@ -151,6 +151,7 @@ namespace UnityEngine
 			MonoBehaviour[] bs = s_behaviours.ToArray();
 			foreach (MonoBehaviour b in bs) if (Live(b) && !b.m_started) { b.m_started = true; Lifecycle(b, "Start", null); }
 			foreach (MonoBehaviour b in bs) if (Live(b) && b.m_started) Lifecycle(b, "FixedUpdate", null);
+			Rigidbody2D.Step(Step);
 			Resume(3);
 			foreach (MonoBehaviour b in bs) if (Live(b) && b.m_started) Lifecycle(b, "Update", null);
 			RunInvokes();
@@ -162,6 +163,7 @@ namespace UnityEngine
 			Resume(2);
 			RunDestroys();
 			RunLoads();
+			RunDestroys();
 			s_objects.RemoveAll(g => g.m_destroyed);
 			s_behaviours.RemoveAll(b => b.m_destroyed || b.m_go.m_destroyed);
 			Input.EndFrame();

@@ -1,6 +1,9 @@
-// Stand-in for the Unity engine: 2D physics as plain data (no simulation). A raycast hits the
-// collider of the object that the host's tap is pointing at, if any.
+// Stand-in for the Unity engine: 2D physics as plain data (no gravity, forces or collisions are
+// simulated; a body only turns by its angular velocity, slowed by its angularDrag). A 2D raycast hits
+// the collider of the object that the host's tap is pointing at, if any; a 3D raycast hits the
+// topmost object of the layer mask whose unit square (position, lossyScale) holds the ray's origin.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -20,6 +23,22 @@ namespace UnityEngine
 		public void MovePosition(Vector2 p) { position = p; }
 		public void Sleep() { velocity = Vector2.zero; angularVelocity = 0; }
 		public void WakeUp() { }
+
+		static List<Rigidbody2D> s_bodies = new List<Rigidbody2D>();
+		public Rigidbody2D() { s_bodies.Add(this); }
+		/// <summary>One physics step: each live dynamic body turns by angularVelocity (degrees a second), which its angularDrag slows.</summary>
+		internal static void Step(float dt)
+		{
+			s_bodies.RemoveAll(b => !b.IsAlive);
+			foreach (Rigidbody2D b in s_bodies.ToArray())
+			{
+				if (b.m_go.m_asset || !b.m_go.activeInHierarchy || b.isKinematic || !b.simulated || b.fixedAngle) continue;
+				b.angularVelocity *= 1f / (1f + dt * b.angularDrag);
+				if (b.angularVelocity == 0) continue;
+				b.rotation += b.angularVelocity * dt;
+				b.transform.eulerAngles += new Vector3(0, 0, b.angularVelocity * dt);
+			}
+		}
 	}
 
 	public class Collider2D : Behaviour
@@ -85,6 +104,24 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) { hitInfo = new RaycastHit(); return false; }
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
+		{
+			hitInfo = new RaycastHit();
+			GameObject hit = null;
+			Vector2 uv = Vector2.zero;
+			foreach (GameObject go in Engine.Ordered())
+			{
+				if (!go.activeInHierarchy || (layerMask & (1 << go.layer)) == 0) continue;
+				Vector3 p = go.transform.position, s = go.transform.lossyScale;
+				if (s.x == 0 || s.y == 0) continue;
+				float u = (ray.origin.x - p.x) / Math.Abs(s.x) + 0.5f, v = (ray.origin.y - p.y) / Math.Abs(s.y) + 0.5f;
+				if (u >= 0 && u <= 1 && v >= 0 && v <= 1) { hit = go; uv = new Vector2(u, v); }
+			}
+			if (hit == null) return false;
+			hitInfo.transform = hit.transform;
+			hitInfo.textureCoord = uv;
+			hitInfo.point = new Vector3(ray.origin.x, ray.origin.y, hit.transform.position.z);
+			return true;
+		}
 	}
 }

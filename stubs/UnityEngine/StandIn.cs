@@ -25,6 +25,9 @@ namespace UnityEngine
 
 		public static void Start(string sceneName)
 		{
+			// The device's web requests (the code's internet probe, WWW) go through a proxy on this machine
+			// (GAME_HTTP_PROXY); by default nothing answers there, so nothing leaves the machine.
+			System.Net.WebRequest.DefaultWebProxy = new System.Net.WebProxy(Environment.GetEnvironmentVariable("GAME_HTTP_PROXY") ?? "http://127.0.0.1:9");
 			Engine.s_level = Engine.s_sceneNames.IndexOf(sceneName);
 			Engine.s_levelName = sceneName;
 			Engine.s_levelStart = Engine.s_time;
