@@ -146,6 +146,7 @@ public class ThemeSpecificHandler : MonoBehaviour {
 		}
 		else if(GameSaveManager.Instance.Theme == Theme.Oktoberfest)
 		{
+			m_pretzelRewardCoinsArray = ConfigManager.Instance.GetPretzelRewardAmount();
 			m_pretzelPrefab = Resources.Load("ThemeSpecificPrefabs/pretzel") as GameObject;	
 			if(m_pretzelPrefab != null)
 			{
@@ -752,6 +753,7 @@ public class ThemeSpecificHandler : MonoBehaviour {
 	
 	private void InitializeSpiderSystem()
 	{
+		m_spiderRewardCoinsArray = ConfigManager.Instance.GetSpiderRewardAmount();
 		m_spiderSystemGO = Resources.Load("ThemeSpecificPrefabs/SpiderSystem") as GameObject;
 		if(m_spiderSystemGO != null)
 		{
@@ -894,8 +896,8 @@ public class ThemeSpecificHandler : MonoBehaviour {
 			m_spiderGo.transform.FindChild("Dead").gameObject.SetActive(true);
 			m_spiderGo.transform.FindChild("Alive").gameObject.SetActive(false);
 			
-			// Base payout of 250, 500 or 1500, doubled for a reel-bonus spider and then times the
-			// tier. A 500 from a reel bonus at tier 2 gives 2000.
+			// Base payout of one of the config's spider amounts, doubled for a reel-bonus spider and
+			// then times the tier. A 500 from a reel bonus at tier 2 gives 2000.
 			int m_coinsToAdd = m_spiderRewardCoinsArray[UnityEngine.Random.Range(0, m_spiderRewardCoinsArray.Length)];
 			
 			if(m_bTrigViaReelBonus)
@@ -995,7 +997,8 @@ public class ThemeSpecificHandler : MonoBehaviour {
 			CancelInvoke("ResetPretzelTimeout");
 			ResetPretzel(true);
 			AudioManager.Instance.PlaySfx(AudioManager.SfxFile.PretzelTap, true);
-			// Pays 500 or 1000, doubled if the last spider was a reel bonus, then times the tier.
+			// Pays one of the config's pretzel amounts, doubled if the last spider was a reel bonus,
+			// then times the tier.
 			int m_coinsToAdd = m_pretzelRewardCoinsArray[UnityEngine.Random.Range(0, m_pretzelRewardCoinsArray.Length)];
 			
 			if(m_bTrigViaReelBonus)
@@ -1294,8 +1297,7 @@ public class ThemeSpecificHandler : MonoBehaviour {
 		m_rewardsToAdd = m_ferrisWheelCoinRewardsArray[UnityEngine.Random.Range(0, m_ferrisWheelCoinRewardsArray.Length)] * LevelManager.Instance.GetCoinsRewardMultiplierByTier();
 		DailyBonus.Reward tRew = new DailyBonus.Reward();
 		tRew.Coins = m_rewardsToAdd;
-		// Only spawns flying coin visuals and the counter text. Unlike the other rewards, no
-		// TotalCoins increase is made here.
+		GameSaveManager.Instance.TotalCoins += m_rewardsToAdd;
 		StartCoroutine(AddCoinsAndCandyToTheHUD(tRew, m_currentFerrisWheelCoinRewardGO.transform.position, 5, 4));
 		StartCoroutine(AddAndShowFerrisWheelRewardText());
 	}
