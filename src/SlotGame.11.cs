@@ -156,6 +156,13 @@ public partial class SlotGame : MonoBehaviour
                 m_rewardValue = 0;
             }
 
+            if (reward.Candy > 0)
+            {
+                GameSaveManager.Instance.TotalCandy += reward.Candy;
+                UpdateTotalCandyTextWithAnimation(reward.Candy);
+                GameStatsManager.Instance.UpdateCandyEarned(reward.Candy);
+            }
+
             if (reward.FreeSpins > 0)
             {
                 m_rewardType = RewardType.Spins;
