@@ -48,7 +48,9 @@ public static partial class Scenes
 			SlotText(text, level.m_levelInfoPopupGO);
 		}
 		SlotBtn("CloseBtn", level.m_levelInfoPopupGO, "X", slot.gameObject, "CloseLevelInfoPopup");
-		slot.m_levelInfoBarHUDGO = SlotBtn("m_levelInfoBarHUDGO", slot.gameObject, "", slot.gameObject, "DisplayLevelInfoPopup").gameObject;
+		// The bar is tapped through its "Collider" child, which SlotGame disables under popups
+		slot.m_levelInfoBarHUDGO = SlotGo("m_levelInfoBarHUDGO", slot.gameObject);
+		SlotBtn("Collider", slot.m_levelInfoBarHUDGO, "", slot.gameObject, "DisplayLevelInfoPopup");
 		SlotText("LevelText", slot.m_levelInfoBarHUDGO);
 		SlotText("XPText", slot.m_levelInfoBarHUDGO);
 	}
