@@ -856,6 +856,12 @@ public class PlayerDataSyncManager : MonoBehaviour
         m_parsePlayerSecondaryData[PSK_DAILY_BONUS] = DailyBonus.GetBonusInfoAsServerDictionary();
     }
 
+    // The form that Invoke("SaveDataToServer", ..) calls: a message by name carries no argument
+    void SaveDataToServer()
+    {
+        SaveDataToServer(false);
+    }
+
      public void SaveDataToServer(bool bForceSave = false)
     {
         ObsatixLogger.Log("PlayerDataSyncManager::SaveDataToServer() called.");

@@ -530,7 +530,8 @@ public partial class SlotGame : MonoBehaviour
     {
         m_specialRewardList = giftDictList;
 
-        while (m_specialRewardList.Count > 1)
+        // The first gift always shows; each next one waits for the open popup to be collected
+        do
         {
             // Polls every 0.25 seconds until no other popup blocks this one.
             while (!CanLaunchNewPopupTask(PopUpType.SpecialReward))
@@ -575,7 +576,7 @@ public partial class SlotGame : MonoBehaviour
             m_currentSpecialRewardPopup.transform.Find("Info/Quantity").GetComponent<TextMesh>().text = CustomLong.GetLongValueString(rewardQuantity);
 
             yield return null;
-        }
+        } while (m_specialRewardList.Count > 1);
     }
 
     /// <summary>

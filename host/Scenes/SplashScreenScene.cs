@@ -116,6 +116,7 @@ public static partial class Scenes
 		// takes the game's one
 		sync.m_genericPopupGO = splash.m_genericPopupGO;
 		sync.m_overlayGO = splash.m_popupOverlayGO;
+		DescribeSyncMergePopup(sync);
 		SessionMManager sessionM = Add<SessionMManager>("SessionMManager", managers);
 		sessionM.gameObject.AddComponent<SessionMListenerSlots>();
 		sessionM.m_SessionMGO = Go("m_SessionMGO", sessionM.gameObject, false);

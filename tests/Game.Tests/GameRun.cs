@@ -27,7 +27,7 @@ public sealed class GameRun
 	}
 
 	/// <summary>Starts the game (the named scene, or SplashScreen) and types the commands, one a line.</summary>
-	public string Play(string commands, string scene = null, int seed = 1)
+	public string Play(string commands, string scene = null, int seed = 1, IDictionary<string, string> env = null)
 	{
 		string host = Path.Combine(AppContext.BaseDirectory, "Host.dll");
 		var psi = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false, WorkingDirectory = DataDir };
@@ -39,6 +39,13 @@ public sealed class GameRun
 		psi.Environment["GAME_DATA_DIR"] = DataDir;
 		psi.Environment["PARSE_DATA_DIR"] = ParseDir;
 		psi.Environment["GAME_SEED"] = seed.ToString();
+		if (env != null)
+		{
+			foreach (var kv in env)
+			{
+				psi.Environment[kv.Key] = kv.Value;
+			}
+		}
 		using (Process p = Process.Start(psi))
 		{
 			var err = p.StandardError.ReadToEndAsync();
