@@ -40,7 +40,8 @@ public static partial class Scenes
 		GameObject st = SlotGo("m_storeGO", root, false);
 		store.m_storeGO = st;
 		st.AddComponent<Animation>().AddClip(new AnimationClip { name = "StoreOpen", length = 0.3f }, "StoreOpen");
-		slot.m_closeAddCoinsPopupBtn = SlotBtn("m_closeAddCoinsPopupBtn", st, "X").gameObject;
+		// SlotGame's own close button: a SlotGame object, since a reloaded scene's StoreManager leaves
+		slot.m_closeAddCoinsPopupBtn = SlotBtn("m_closeAddCoinsPopupBtn", slot.gameObject, "X").gameObject;
 		store.m_CoinCountCoinStoreTextUI = SlotText("m_CoinCountCoinStoreTextUI", st);
 		store.m_CommonCandyHeaderArea = SlotGo("m_CommonCandyHeaderArea", st);
 		store.m_CandyCountCandyStoreTextUI = SlotText("m_CandyCountCandyStoreTextUI", store.m_CommonCandyHeaderArea);

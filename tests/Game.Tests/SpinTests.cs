@@ -7,13 +7,16 @@ public class SpinTests
 	const string ToTheMachine = "wait 3;tap m_LaterBtnGO;wait 6;tap m_collectBtn;wait 2;";
 
 	[Fact]
-	public void ASpinTakesTheBetAndAWinningSpinPaysItsWin()
+	public void AWinningSpinPaysWhatItsLinesPay()
 	{
+		// The debug panel forces the next spin's stops to a mega win: three SEVENs on the middle line
+		// (1000 x 25 a line) and a pair on another line (5 x 25); the win's XP also reaches level 2 (+1,000).
 		var run = new GameRun();
-		run.Play(ToTheMachine + "screen;tap m_btnSpinGO;wait 8;screen", seed: 1);
-		Assert.Equal("75", run.ScreenText("HUD/m_txtTotalBetAmountGO"));
-		Assert.Equal("50", run.ScreenText("HUD/m_txtWinAmountGO"));
-		Assert.Equal("4,975", run.ScreenText("HUD/m_txtTotalCoinsGO"));
+		run.Play("wait 1;type 4 50000;tap 14;tap Save;wait 0.5;tap LoadGame;wait 6;tap m_collectBtn;wait 2;"
+			+ "tap m_btnSpinGO;wait 12;screen", "GameTest");
+		Assert.Equal("25,125", run.ScreenText("HUD/m_txtWinAmountGO"));
+		Assert.Equal("25,125", run.ScreenText("m_megaWinAnimGO/Amount/Canvas/AmountText"));
+		Assert.Equal("76,050", run.ScreenText("HUD/m_txtTotalCoinsGO"));
 	}
 
 	[Fact]
