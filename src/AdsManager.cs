@@ -1464,10 +1464,6 @@ public class AdsManager : MonoBehaviour {
 			catch ( Exception )
 			{
 			}
-			// Runs after the parse attempt inside the same ContainsKey block, so whenever
-			// "adProvider" is present the value that ends up in m_adProvider is the one assigned
-			// here.
-			m_adProvider = AdProvider.Adecco;
 		}
 		if ( adConfig.ContainsKey ( "adSkipDays" ) )
 		{

@@ -2,11 +2,14 @@
 // BranchLinkProperties and the callback delegates), written from GameController and SlotGame.12, plus what the
 // game's BranchManager needs to share a link and report events. A plain stand-in, no Branch service:
 // - initSession answers on the next frame with no link opened (an empty universal object);
-// - credits are kept per bucket in this process; loadRewards answers "unchanged"; redeemRewards takes credits;
+// - credits are kept per bucket where the Branch service would hold them: branch-credits.json in the game's data
+//   folder ({"<bucket>": count}, none: no credits); loadRewards reads it, redeemRewards takes credits and writes it;
 // - getShortURL answers a local link http://localhost/branch/<n> that carries nothing;
 // - userCompletedAction prints the event.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Text.Json;
 
 public delegate void BranchCallbackWithStatus(bool changed, string error);
 public delegate void BranchCallbackWithUrl(string url, string error);
@@ -28,7 +31,7 @@ public class BranchLinkProperties
 
 public static class Branch
 {
-	static readonly Dictionary<string, int> s_credits = new Dictionary<string, int>();
+	static Dictionary<string, int> s_credits = new Dictionary<string, int>();
 	static int s_links;
 
 	public static void initSession(BranchCallbackWithBranchUniversalObject callback)
@@ -36,9 +39,15 @@ public static class Branch
 		StandInLater.Run(0f, () => callback(new BranchUniversalObject(), new BranchLinkProperties(), null));
 	}
 
+	static string CreditsFile { get { return Path.Combine(UnityEngine.Application.persistentDataPath, "branch-credits.json"); } }
+
 	public static void loadRewards(BranchCallbackWithStatus callback)
 	{
-		callback(false, null);
+		Dictionary<string, int> held = File.Exists(CreditsFile)
+			? JsonSerializer.Deserialize<Dictionary<string, int>>(File.ReadAllText(CreditsFile)) : new Dictionary<string, int>();
+		bool changed = JsonSerializer.Serialize(held) != JsonSerializer.Serialize(s_credits);
+		s_credits = held;
+		callback(changed, null);
 	}
 
 	public static int getCredits(string bucket)
@@ -52,6 +61,7 @@ public static class Branch
 	{
 		int have = getCredits(bucket);
 		s_credits[bucket] = Math.Max(0, have - count);
+		File.WriteAllText(CreditsFile, JsonSerializer.Serialize(s_credits));
 		Console.WriteLine("[Branch] redeemed " + Math.Min(have, count) + " " + bucket);
 	}
 
