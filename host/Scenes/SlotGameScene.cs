@@ -23,7 +23,7 @@ public static partial class Scenes
 		ReelSpinStopAnimationSet.InOutSine2Secs, ReelSpinStopAnimationSet.InOutCirc3Secs, ReelSpinStopAnimationSet.InOutQuad3Secs,
 		ReelSpinStopAnimationSet.EaseInSine2SecsFastBounce };
 	// The reel items as src/Resources/MachineConfigs/<themeId>.csv names them (sprites "icon_<ITEM>")
-	static readonly string[] SlotReelItems = { "JACKPOT", "SEVEN", "BAR", "BELL", "CHERRY", "PLUM", "SCATTER", "BONUS" };
+	static readonly string[] SlotReelItems = { "JACKPOT", "SEVEN", "BAR", "BELL", "CHERRY", "PLUM", "SCATTER", "BONUS", "WILD" };
 	const int SlotMaxPayLines = 5, SlotMinBetPerLine = 25, SlotMaxBetPerLine = 100;
 
 	static GameObject SlotGo(string name, GameObject parent, bool active = true)
@@ -208,8 +208,13 @@ public static partial class Scenes
 	// The game's message popup: a background and button set per GenericPopup.Theme
 	static void BuildSlotGenericPopup(SlotGame slot)
 	{
-		GameObject go = SlotGo("m_genericPopupGO", slot.gameObject);
-		slot.m_genericPopupGO = go;
+		slot.m_genericPopupGO = SlotGenericPopup(slot.gameObject);
+	}
+
+	// A GenericPopup with its texts and the buttons of each theme ("Theme3_Btn1" ...)
+	static GameObject SlotGenericPopup(GameObject parent)
+	{
+		GameObject go = SlotGo("m_genericPopupGO", parent);
 		GenericPopup popup = go.AddComponent<GenericPopup>();
 		popup.m_titleTxtGO = SlotText("m_titleTxtGO", go).gameObject;
 		popup.m_msgTxtGO = SlotText("m_msgTxtGO", go).gameObject;
@@ -233,6 +238,7 @@ public static partial class Scenes
 			popup.m_titleColorThemes[i] = Color.white;
 			popup.m_msgColorThemes[i] = Color.white;
 		}
+		return go;
 	}
 
 	// The lobby popup: what the machines are (bets, payout that sets the mega win threshold, and

@@ -1,7 +1,7 @@
 // The store of the "SlotGame" scene, described for the engine stand-in: the HUD buttons that open
 // the coin and candy stores, and StoreManager with its Android billing listener and its store
 // screen (section tabs, the coin and candy packs as StoreContainerLogic, the booster packs as
-// BoosterPackContainer, the store combos). StoreManager's inspector references (the game, its popup)
+// BoosterPackContainer, the store combos). StoreManager's inspector reference to the game
 // are objects of this scene, so it lives here; its Awake keeps it across scenes. Pack amounts and
 // prices are the ones the code credits and charges (GameConstants, StoreManager's price table).
 using UnityEngine;
@@ -34,7 +34,8 @@ public static partial class Scenes
 		root.AddComponent<GoogleIABEventListener>();
 		StoreManager store = root.AddComponent<StoreManager>();
 		store.m_slotGameGO = slot.gameObject;
-		store.m_genericPopupGO = slot.m_genericPopupGO;
+		// The store's own popup (its Start hides it), kept with it across loads
+		store.m_genericPopupGO = SlotGenericPopup(root);
 		store.m_popupOverlay = SlotGo("m_popupOverlay", root, false);
 		store.m_LoadingRotator = SlotGo("m_LoadingRotator", root, false);
 		GameObject st = SlotGo("m_storeGO", root, false);
