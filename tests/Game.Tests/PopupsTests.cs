@@ -32,6 +32,28 @@ public class PopupsTests
 	}
 
 	[Fact]
+	public void ANewerVersionOffersTheUpgradeAndBelowTheForcedVersionOnlyUpdate()
+	{
+		GameRun offered = SecondStartWith("1.0.0");
+		Assert.Equal("NEW VERSION", offered.ScreenText("m_genericPopupGO/m_titleTxtGO"));
+		Assert.Equal("Later", offered.ScreenText("m_genericPopupGO/Theme3_Btn1/Label"));
+		Assert.Equal("Update", offered.ScreenText("m_genericPopupGO/Theme3_Btn2/Label"));
+
+		GameRun forced = SecondStartWith("9.0.0");
+		Assert.Equal("Update", forced.ScreenText("m_genericPopupGO/Theme3_Btn1/Label"));
+		Assert.Null(forced.ScreenText("m_genericPopupGO/Theme3_Btn2/Label"));
+		Assert.Contains("OpenURL: market://details", forced.Output);
+	}
+
+	static GameRun SecondStartWith(string forceBelowVersion)
+	{
+		var run = new GameRun("{\"versionInfo\":{\"latestVersion\":\"9.9.9\",\"forceBelowVersion\":\"" + forceBelowVersion + "\"}}");
+		run.Play("wait 3;tap m_LaterBtnGO;wait 6;tap m_collectBtn;wait 3");
+		run.Play("wait 3;tap m_LaterBtnGO;wait 8;screen;tap Theme3_Btn1;wait 1");
+		return run;
+	}
+
+	[Fact]
 	public void WhatsNewShowsOnceAfterAnUpdateFromAnOlderVersion()
 	{
 		var run = LobbyTests.Player(null, 10);
