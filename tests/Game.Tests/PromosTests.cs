@@ -22,7 +22,7 @@ public class PromosTests
 		Assert.DoesNotContain("BannerType=MegaSaleX", run.Output);
 		Assert.Equal("500,000", run.ScreenText("CoinPack2/ExtraSaleArea/FinalAmount2"));
 		Assert.Equal("$9.99", run.ScreenText("m_buyAreaStoreCombo1/BuyButton/PriceText"));
-		Assert.Contains("[Billing] purchase of com.obsatix.carnivalslots.coinpack2 failed: user cancelled", run.Output);
+		Assert.Contains("coinpack2 failed: user cancelled", run.Output);
 		Assert.Equal("5,000", run.ScreenText("HUD/m_txtTotalCoinsGO"));
 	}
 

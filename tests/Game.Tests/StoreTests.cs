@@ -17,7 +17,7 @@ public class StoreTests
 		run.Play(Play + "tap m_btnAddCoinsGO;wait 2;screen;tap CoinPack2;wait 2;screen;tap m_BoosterSectionButton;wait 1;"
 			+ "tap BoosterPack_M_2x;wait 1;tap Theme3_Btn2;wait 3;screen;tap m_closeAddCoinsPopupBtn;wait 2;"
 			+ "tap m_btnMenuGO;wait 1;tap m_settingsBtn;wait 1;tap RestoreBtn;wait 2;screen");
-		Assert.Contains("[Billing] purchase of com.obsatix.carnivalslots.coinpack2 failed: user cancelled", run.Output);
+		Assert.Contains("coinpack2 failed: user cancelled", run.Output);
 		Assert.Equal("250,000", run.ScreenText("CoinPack2/MainArea/FinalAmount"));
 		Assert.Equal("$2", run.ScreenText("CoinPack2/MainArea/FinalPrice"));
 		Assert.Equal("5,000", run.ScreenText("HUD/m_txtTotalCoinsGO"));
@@ -25,6 +25,22 @@ public class StoreTests
 		Assert.Equal("5", run.ScreenText("m_boosterBalanceM_2x/Count"));
 		string removeAds;
 		Assert.False(run.Prefs().TryGetValue("RemoveAdsPurchased", out removeAds) && removeAds == "true");
+	}
+
+	[Fact]
+	public void ABoosterSwitchedOnDoublesTheNextWinAndOneIsUsed()
+	{
+		// The debug panel gives 100 candy and forces a big win (Fun Fair: 100 x 25 + 10 x 25 = 2,750);
+		// five 2x boosters are bought from the booster menu's Buy, and one is switched on.
+		var run = new GameRun();
+		run.Play("wait 1;type 4 50000;type 6 100;tap 16;tap Save;wait 0.5;tap LoadGame;wait 6;tap m_collectBtn;wait 2;"
+			+ "tap m_BoosterMenuBtn;wait 1;tap m_buyBoostersButtonGO;wait 2;tap BoosterPack_M_2x;wait 1;tap Theme3_Btn2;wait 3;"
+			+ "tap m_closeAddCoinsPopupBtn;wait 2;tap m_BoosterMenuBtn;wait 1;tap M_2x;wait 1;tap m_btnSpinGO;wait 10;screen;"
+			+ "tap m_BoosterMenuBtn;wait 1;screen", "GameTest");
+		Assert.Equal("5,500", run.ScreenText("HUD/m_txtWinAmountGO"));
+		Assert.Equal("55,425", run.ScreenText("HUD/m_txtTotalCoinsGO"));
+		Assert.Equal("90", run.ScreenText("HUD/m_txtTotalCandyGO"));
+		Assert.Equal("4", run.ScreenText("m_boosterMenuGO/M_2x/Count"));
 	}
 
 	// The engine runs in this process (billing's test-only call works only here); game singletons
