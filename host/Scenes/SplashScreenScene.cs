@@ -69,30 +69,7 @@ public static partial class Scenes
 		splash.m_popupOverlayGO = Go("m_popupOverlayGO", splashGO, false);
 
 		// The popup shared by every message: one background and button set per GenericPopup.Theme
-		splash.m_genericPopupGO = Go("m_genericPopupGO", splashGO);
-		GenericPopup popup = splash.m_genericPopupGO.AddComponent<GenericPopup>();
-		popup.m_titleTxtGO = Text("m_titleTxtGO", splash.m_genericPopupGO);
-		popup.m_msgTxtGO = Text("m_msgTxtGO", splash.m_genericPopupGO);
-		int themes = (int)GenericPopup.Theme.Total;
-		popup.m_bgs = new GameObject[themes];
-		popup.m_btn1Themes = new GameObject[themes];
-		popup.m_btn2Themes = new GameObject[themes];
-		popup.m_btn3Themes = new GameObject[themes];
-		popup.m_closeBtnThemes = new GameObject[themes];
-		popup.m_titleColorThemes = new Color[themes];
-		popup.m_msgColorThemes = new Color[themes];
-		popup.m_valueIcons = new GameObject[0];
-		for (int i = 0; i < themes; i++)
-		{
-			string theme = "Theme" + (i + 1);
-			popup.m_bgs[i] = Go(theme + "_Bg", splash.m_genericPopupGO, false);
-			popup.m_btn1Themes[i] = Btn(theme + "_Btn1", splash.m_genericPopupGO, "", false);
-			popup.m_btn2Themes[i] = Btn(theme + "_Btn2", splash.m_genericPopupGO, "", false);
-			popup.m_btn3Themes[i] = Btn(theme + "_Btn3", splash.m_genericPopupGO, "", false);
-			popup.m_closeBtnThemes[i] = Btn(theme + "_CloseBtn", splash.m_genericPopupGO, "X", false);
-			popup.m_titleColorThemes[i] = Color.white;
-			popup.m_msgColorThemes[i] = Color.white;
-		}
+		splash.m_genericPopupGO = SlotGenericPopup(splashGO);
 
 		// Holiday decoration, off outside the season
 		SplashSeasonDeco deco = Add<SplashSeasonDeco>("SplashSeasonDeco");
