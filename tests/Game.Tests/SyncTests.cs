@@ -127,6 +127,25 @@ public class SyncTests
 	}
 
 	[Fact]
+	public void AJackpotSavesOnItsFirstSpinOnceTheSaveIntervalHasPassed()
+	{
+		// The debug panel forces a jackpot, then Home goes through the splash, where the player is signed in.
+		const string Jackpot = "wait 2;type 4 50000;tap 12;tap Save;wait 0.5;tap Home;wait 8;tap m_btnSpinGO;wait 10;screen";
+		var run = new GameRun(Config);
+		run.Play(SignIn + "wait 5;tap m_collectBtn;wait 2", env: Online);
+		run.Play(Jackpot, "GameTest", env: Online);
+		Assert.Contains("Won {WinType=Jackpot}", run.Output);
+		Assert.Contains("Not SAVED as DataSyncInterval not crossed!", run.Output);
+		Assert.Equal(5000, (long)Player(run)["totalCoins"]);
+
+		WritePrefs(run, "PlayerData_UploadTime", DateTime.Now.AddHours(-2).ToString());
+		run.Play(Jackpot, "GameTest", env: Online);
+		Assert.Contains("Data saved to server successfully!", run.Output);
+		// 50,000 - 75 + 2,500 x 25, saved before the jackpot's XP adds the level-up coins
+		Assert.Equal(112425, (long)Player(run)["totalCoins"]);
+	}
+
+	[Fact]
 	public void ServerRewardsShowThePopupAndAreCreditedOnce()
 	{
 		var run = new GameRun(Config);
