@@ -26,6 +26,9 @@ public static partial class Scenes
 		DescribeMenus(slot);
 		DescribeNotifications(slot);
 		DescribeAdsAndRewards(slot);
+		// PromoManager reports the new session in its Start: it stands after the New Year ball, which
+		// listens for that from its own Start
+		new GameObject("PromoManager").AddComponent<PromoManager>().m_lobbyScreenGO = slot.m_lobbyPopupGO.GetComponent<LobbyScreen>();
 		DescribePromos(slot);
 		DescribeSync(slot);
 		DescribeOtherPopups(slot);

@@ -70,11 +70,10 @@ public static partial class Scenes
 		BuildSlotOutOfCoinsPopup(slot);
 		BuildSlotPaytablePopup(slot);
 		BuildSlotGenericPopup(slot);
-		LobbyScreen lobby = BuildSlotLobbyPopup(slot);
+		BuildSlotLobbyPopup(slot);
 
 		ThemeSpecificHandler theme = new GameObject("ThemeSpecificHandler").AddComponent<ThemeSpecificHandler>();
 		theme.m_betMaxBtn = slot.m_btnBetMaxGO;
-		new GameObject("PromoManager").AddComponent<PromoManager>().m_lobbyScreenGO = lobby;
 	}
 
 	// The bet, lines and spin controls with their read-outs; Start hooks their OnClick

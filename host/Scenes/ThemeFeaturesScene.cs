@@ -10,6 +10,8 @@ using UnityEngine;
 public static partial class Scenes
 {
 	const string ThemeAssetPath = "ThemeFeatureAssets/";
+	// The layer of the falling eggs and what they land on (the stand-in's colliders meet only on one layer)
+	const int ThemePhysicsLayer = 8;
 
 	static partial void DescribeThemeFeatures(SlotGame slot)
 	{
@@ -152,6 +154,7 @@ public static partial class Scenes
 		StandIn.RegisterPrefab(ThemeAssetPath + "TurkeyEgg", () =>
 		{
 			GameObject go = SlotText("TurkeyEgg", null, "TURKEY EGG").gameObject;
+			go.layer = ThemePhysicsLayer;
 			go.AddComponent<Rigidbody2D>();
 			go.AddComponent<CircleCollider2D>();
 			go.AddComponent<BoxCollider2D>().enabled = false;
@@ -188,7 +191,9 @@ public static partial class Scenes
 		GameObject web = SlotGo("SpiderWeb", root);
 		web.transform.position = new Vector3(0f, 10f, 0f);
 		web.AddComponent<LineRenderer>();
-		web.AddComponent<SpringJoint2D>().distance = 2f;
+		SpringJoint2D thread = web.AddComponent<SpringJoint2D>();
+		thread.distance = 2f;
+		thread.connectedBody = spider.GetComponent<Rigidbody2D>();
 		return root;
 	}
 
@@ -196,7 +201,7 @@ public static partial class Scenes
 	{
 		GameObject root = SlotText("Firecracker", null, "FIRECRACKER").gameObject;
 		root.AddComponent<Rigidbody2D>();
-		root.AddComponent<SpringJoint2D>();
+		root.AddComponent<SpringJoint2D>().distance = 0f; // it hangs at its anchor
 		FirecrackerBehaviour fire = root.AddComponent<FirecrackerBehaviour>();
 		GameObject crackers = SlotGo("Firecrackers", root);
 		for (int i = 0; i < 3; i++)
@@ -290,13 +295,24 @@ public static partial class Scenes
 		else if (themeId == "turkey_roast")
 		{
 			// The ground that a big win's falling egg hatches on
-			SlotGo("ThemeSpecificCollider", overlay).AddComponent<BoxCollider2D>().size = new Vector2(20f, 1f);
+			ThemeCollider("ThemeSpecificCollider", overlay, new Vector3(0f, -3.5f, 0f), new Vector2(20f, 1f));
 		}
 		return machine;
 	}
 
-	// The egg hunt: eggs on a shelf above the reels that shakes push off; a falling egg is tapped to
-	// collect it; five collected show the final egg with its reward
+	static GameObject ThemeCollider(string name, GameObject parent, Vector3 position, Vector2 size)
+	{
+		GameObject go = SlotGo(name, parent);
+		go.layer = ThemePhysicsLayer;
+		go.transform.localPosition = position;
+		go.AddComponent<BoxCollider2D>().size = size;
+		return go;
+	}
+
+	// The egg hunt: eggs in a row on a shelf above the reels; a shake pushes the inner egg of a side
+	// outward, which knocks the outer one off the shelf's end; a falling egg is tapped to collect it
+	// (one that reaches the ground cracks); five collected show the final egg with its reward. The
+	// eggs rest just above local y 4.25 (where the code freezes them again) and leave the shelf below it.
 	static void ThemeEasterEggs(GameObject overlay)
 	{
 		GameObject eggs = SlotGo("EggsTop", overlay);
@@ -304,22 +320,24 @@ public static partial class Scenes
 		for (int i = 0; i < xs.Length; i++)
 		{
 			GameObject egg = SlotText("Egg" + i, eggs, "EGG").gameObject;
+			egg.layer = ThemePhysicsLayer;
 			egg.transform.localPosition = new Vector3(xs[i], 4.4f, 0f);
 			egg.AddComponent<SpriteRenderer>();
-			egg.AddComponent<CircleCollider2D>();
+			egg.AddComponent<CircleCollider2D>().radius = 0.35f;
 			egg.AddComponent<Rigidbody2D>().isKinematic = true;
 			egg.AddComponent<Animator>();
 			egg.AddComponent<EasterEggBehaviour>();
 		}
-		SlotGo("EggLeftRestrictoinCollider", overlay).AddComponent<BoxCollider2D>();
-		SlotGo("EggRightRestrictoinCollider", overlay).AddComponent<BoxCollider2D>();
-		SlotGo("EggTopBaseCollider", overlay).AddComponent<BoxCollider2D>().size = new Vector2(7f, 0.2f);
-		SlotGo("EggCentreRestrictoinCollider", overlay).AddComponent<BoxCollider2D>();
-		SlotGo("EggGroundCollider", overlay).AddComponent<BoxCollider2D>();
+		// The side walls stand at the screen's edges (the code moves them there) below the shelf
+		ThemeCollider("EggLeftRestrictoinCollider", overlay, new Vector3(-2.8125f, -2f, 0f), new Vector2(0.1f, 5f));
+		ThemeCollider("EggRightRestrictoinCollider", overlay, new Vector3(2.8125f, -2f, 0f), new Vector2(0.1f, 5f));
+		ThemeCollider("EggTopBaseCollider", overlay, new Vector3(0f, 3.805f, 0f), new Vector2(5.4f, 0.2f));
+		ThemeCollider("EggCentreRestrictoinCollider", overlay, new Vector3(0f, 4.4f, 0f), new Vector2(0.2f, 1f));
+		ThemeCollider("EggGroundCollider", overlay, new Vector3(0f, -4.5f, 0f), new Vector2(20f, 1f));
 		SlotText("InfoText", overlay, "", false);
 		GameObject counter = SlotGo("EggRewardCounter", overlay);
 		for (int i = 0; i < 5; i++)
-			SlotGo("Icon", SlotGo("Slot" + i, counter), false).AddComponent<SpriteRenderer>();
+			SlotText("Icon", SlotGo("Slot" + i, counter), "EGG " + (i + 1), false).gameObject.AddComponent<SpriteRenderer>();
 		GameObject final = SlotGo("FinalRewardEgg", overlay);
 		SlotBtn("EggMain", final, "FINAL EGG", null, "OnFinalRewardCollect");
 		SlotText("RewardText", final, "TAP FOR YOUR REWARD");

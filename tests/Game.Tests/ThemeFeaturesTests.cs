@@ -11,7 +11,7 @@ public class ThemeFeaturesTests
 {
 	const string Intro = "wait 3;tap m_LaterBtnGO;wait 5;tap m_skipBtn;wait 3;";
 
-	static GameRun OnTheme(int theme, int candy = -1)
+	static GameRun OnTheme(int theme, int candy = -1, bool ballUnlocked = false)
 	{
 		GameRun run = new GameRun();
 		run.Play("wait 3;tap m_LaterBtnGO;wait 3;quit");
@@ -24,11 +24,19 @@ public class ThemeFeaturesTests
 		prefs["strings"]["ThemeDetails"] = machines.ToJsonString();
 		if (candy >= 0)
 			prefs["strings"]["TotalCandy"] = Convert.ToBase64String(Encoding.UTF8.GetBytes("Candy," + candy));
+		if (ballUnlocked)
+			prefs["ints"]["NYJkpt_Unlocked"] = 1;
 		File.WriteAllText(file, prefs.ToJsonString());
 		return run;
 	}
 
 	// Spins, each followed by a tap on the feature and the closing of what a win may show
+	// The debug panel with 50,000 coins and the next spin forced (12: jackpot, 16: big win), then the machine
+	static string Forced(int toggle)
+	{
+		return "wait 1;type 4 50000;tap " + toggle + ";tap Save;wait 0.5;tap LoadGame;wait 5;tap m_skipBtn;wait 3;";
+	}
+
 	static string Spins(int n, string tap = null)
 	{
 		StringBuilder s = new StringBuilder();
@@ -138,10 +146,50 @@ public class ThemeFeaturesTests
 		Assert.Equal("50", run.ScreenText("m_txtTotalCandyGO"));
 		Assert.Null(run.ScreenText("m_ballLockSignGO"));
 		Assert.Equal(1, run.PrefInt("NYJkpt_Unlocked"));
-		// the pool grows with what spins bring (here two level-ups, 5000 each); in December a
-		// jackpot only adds to it, the payout screen opens on a jackpot from Jan 1 to 7
+		// the pool grows with what play brings: 1,000 each new session (three starts here) and two
+		// level-ups of 5,000; in December a jackpot only adds to it, the payout screen opens on a
+		// jackpot from Jan 1 to 7
 		run.Play(Intro + Spins(30) + "tap m_ballGO;wait 0.5;screen");
-		Assert.Equal("10,000", run.ScreenText("m_mainPopupCounterTextGO"));
-		Assert.Equal(10000, run.PrefInt("NYJkpt_Collected_Amount"));
+		Assert.Equal("13,000", run.ScreenText("m_mainPopupCounterTextGO"));
+		Assert.Equal(13000, run.PrefInt("NYJkpt_Collected_Amount"));
+	}
+
+	[Fact]
+	public void ABigWinDropsAnEggThatHatchesOnTheGroundAndTheWalkingTurkeyPays100WhenTapped()
+	{
+		GameRun run = OnTheme((int)Theme.Turkey_Roast);
+		string output = run.Play(Forced(16) + "tap m_btnSpinGO;wait 7;screen;"
+			+ string.Concat(Enumerable.Repeat("tap TurkeyEgg(Clone);wait 0.3;", 12)) + "screen", "GameTest");
+		int egg = output.IndexOf("TurkeyEgg(Clone): TURKEY EGG");
+		Assert.True(egg > 0);
+		Assert.Contains("turkey_tapped", output); // a tap counts only once it hatched and walks
+		Assert.Equal(BalanceBefore(output, egg) + 100, BalanceAfter(output, egg));
+	}
+
+	[Fact]
+	public void AShakePushesAnEggOffTheShelfAndATapWhileItFallsCollectsIt()
+	{
+		GameRun run = OnTheme((int)Theme.Bunnies_And_Eggs);
+		string output = run.Play(Intro + string.Concat(Enumerable.Repeat("tap m_btnSpinGO;wait 1.3;screen;tap Egg0;tap Egg5;wait 5;", 4)) + "screen");
+		Assert.Contains("Overlay/InfoText: Tap!", output);
+		Assert.Equal("EGG 1", run.ScreenText("EggRewardCounter/Slot0/Icon"));
+	}
+
+	[Fact]
+	public void AJackpotPaysThePotOfGoldOutAndInDecemberOnlyFillsTheNewYearBall()
+	{
+		GameRun run = OnTheme((int)Theme.St_Patricks, -1, true);
+		string output = run.Play(Forced(12) + "tap m_btnSpinGO;wait 0.5;tap RewardGO;wait 10;screen;"
+			+ "tap PotOGoldPayoutPopup(Clone)/CollectBtn;wait 4;screen;tap m_ballGO;wait 0.5;screen", "GameTest");
+		int popup = output.IndexOf("PotOGoldPayoutPopup(Clone)/Info/Quantity: ");
+		long pot = Amount(output, popup, "PotOGoldPayoutPopup(Clone)/Info/Quantity: ");
+		Assert.True(pot > 0);
+		// the pot, and the jackpot's level-up (1,000) that waited for the popup to close
+		Assert.Equal(BalanceBefore(output, popup) + pot + 1000, BalanceAfter(output, popup));
+		Assert.Equal(0, run.PrefInt("PotOfGoldCoins"));
+		// the ball keeps 5% of the 62,500 jackpot, 5,000 for the level-up and 1,000 for each of the two
+		// new sessions; no payout screen before Jan 1
+		Assert.Equal("10,125", run.ScreenText("m_mainPopupCounterTextGO"));
+		Assert.DoesNotContain("m_finalPayoutScreenGO/CollectBtn", output);
 	}
 }
