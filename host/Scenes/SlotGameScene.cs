@@ -99,6 +99,10 @@ public static partial class Scenes
 		slot.m_txtTotalCoinsGO = SlotText("m_txtTotalCoinsGO", hud).gameObject;
 		slot.m_txtTotalCandyGO = SlotText("m_txtTotalCandyGO", hud).gameObject;
 		slot.m_txtInfoGO = SlotText("m_txtInfoGO", hud).gameObject;
+		// The "more games" and "earn coins" buttons that take turns on the HUD (SlotGame disables them under popups)
+		slot.m_btnMoreGamesHUDGO = SlotBtn("m_btnMoreGamesHUDGO", hud).gameObject;
+		slot.m_btnMoreGamesHUDGO.SetActive(false);
+		slot.m_btnBee7EarnCoinHUDGO = SlotBtn("m_btnBee7EarnCoinHUDGO", hud).gameObject;
 	}
 
 	// Jackpot, big and mega win (the Default set; other sets come from SlotAnimPrefabs) and free spins

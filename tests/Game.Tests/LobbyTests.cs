@@ -85,9 +85,12 @@ public class LobbyTests
 	{
 		var run = new GameRun();
 		run.Play("wait 1;type 4 5000;type 10 300;tap Save;wait 0.5", "GameTest");
-		run.Play("wait 3;tap m_LaterBtnGO;wait 5;tap m_collectBtn;wait 3;tap m_btnSpinGO;wait 8;screen");
+		run.Play("wait 3;tap m_LaterBtnGO;wait 5;tap m_collectBtn;wait 3;tap m_btnSpinGO;wait 8;screen;tap m_lobbyBtn;wait 2;tap Mardi Gras/m_themeBtn;wait 5");
 		Assert.Equal("LVL 3", run.ScreenText("m_levelInfoBarHUDGO/LevelText"));
 		Assert.Null(run.ScreenText("Mardi Gras/m_lockIcon/Label"));
 		Assert.Equal("LOCKED", run.ScreenText("Rio Craze/m_lockIcon/Label"));
+		// Its tile now switches to it: the scene reloads with its table
+		Assert.Contains("Theme :: MachinePrefabs/mardi_gras", run.Output);
+		Assert.Equal(1, run.PrefInt("Theme"));
 	}
 }

@@ -42,6 +42,21 @@ public class SpinTests
 	}
 
 	[Fact]
+	public void AnAutoSpinPackPaidInCandyRunsItsSpinsByThemselvesAndStops()
+	{
+		// 10 candy: the 50-spin pack (20) is refused, the 10-spin pack (5) is bought; the tenth spin
+		// reaches level 2 (+1 candy), and auto spin ends once its popup is collected.
+		var run = new GameRun();
+		run.Play(ToTheMachine + "hold m_btnSpinGO 1.5;wait 1;tap m_autoSpinPack3;wait 0.5;screen;tap m_autoSpinPack1;wait 60;"
+			+ "tap LevelManager/m_levelUpPopupGO/CollectBtn;wait 3;screen");
+		Assert.Contains("m_toastGO/text: Not Enough Candy!", run.Output);
+		Assert.Equal("6", run.ScreenText("HUD/m_txtTotalCandyGO"));
+		Assert.Contains("Auto Spin Completed", run.Output);
+		Assert.Equal("SPIN #  <color=#00ffffff>10</color>", run.ScreenText("HUD/m_txtInfoGO"));
+		Assert.NotNull(run.ScreenText("HUD/m_btnSpinGO/m_txtSpinBtnGO"));
+	}
+
+	[Fact]
 	public void TheTableParserReadsEverySection()
 	{
 		var table = (TextAsset)Resources.Load("MachineConfigs/fun_fair", typeof(TextAsset));
