@@ -177,4 +177,15 @@ public static partial class Scenes
 		store.m_storeComboPageViewerGOlist.Add(page);
 		return go;
 	}
+
+	static partial void RegisterStorePrefabs()
+	{
+		// The toast StoreManager shows once Remove Ads is bought
+		StandIn.RegisterPrefab("PopupPrefabs/NoAdsCongoPopup", () =>
+		{
+			GameObject root = new GameObject("NoAdsCongoPopup");
+			SlotText("Text", root, "CONGRATULATIONS! NO MORE ADS");
+			return root;
+		});
+	}
 }

@@ -126,6 +126,20 @@ public class MenusTests
 	}
 
 	[Fact]
+	public void TheFirstJackpotWonSignedInReportsJackpotJoyAtOnce()
+	{
+		// The debug panel forces a jackpot; the player signs in from the menu, closes it and spins
+		var run = new GameRun();
+		run.Play("wait 1;type 4 50000;tap 12;tap Save;wait 0.5;tap LoadGame;wait 6;tap m_collectBtn;wait 2;"
+			+ "tap m_btnMenuGO;wait 1;tap m_GPSSignInBtn;wait 3;tap m_btnMenuGO;wait 2;tap m_btnSpinGO;wait 12;screen", "GameTest");
+		Assert.Equal("JACKPOT!", run.ScreenText("m_jackPotAnimGO/Label"));
+		int unlocked = run.Output.IndexOf("JackpotJoy unlocked");
+		Assert.True(unlocked > run.Output.IndexOf("[Social] signed in"));
+		Assert.True(run.Output.IndexOf("[Social] achievement ", unlocked) > unlocked);
+		Assert.Contains("JackpotJoy reported: True", run.Output);
+	}
+
+	[Fact]
 	public void TheProfilePopupOpensAndCloses()
 	{
 		var run = new GameRun();

@@ -1,6 +1,7 @@
 // Notifications (issue [M]) from the program's start: reminders scheduled on pause or quit, kept by the
 // push stand-in in the data folder's notifications.json, and opened from the tray with `notification N`.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Text.Json.Nodes;
 using Xunit;
@@ -54,6 +55,21 @@ public class NotificationsTests
 		Assert.Contains("HACKER. Reward Popup Not Shown", run.Output);
 		Assert.DoesNotContain("LOYALTY REWARD", run.Output);
 		Assert.Contains("[Push] 9 notifications cleared", run.Output);
+	}
+
+	[Fact]
+	public void RemindersDueBeforeSevenInTheMorningMoveToSeven()
+	{
+		// The game runs in a time zone where it is about 4 in the morning now
+		int offset = 4 - DateTime.UtcNow.Hour;
+		if (offset < -12) offset += 24;
+		string zone = offset == 0 ? "Etc/GMT" : "Etc/GMT" + (offset > 0 ? "-" : "+") + Math.Abs(offset);
+		GameRun run = Returning();
+		run.Play(Start + "pause;quit", env: new Dictionary<string, string> { { "TZ", zone } });
+		JsonArray tray = JsonNode.Parse(File.ReadAllText(Path.Combine(run.DataDir, "notifications.json"))).AsArray();
+		Assert.Equal(10, tray.Count);
+		foreach (JsonNode k in tray)
+			Assert.Equal(7, DateTime.Parse((string)JsonNode.Parse((string)k["userData"])["triggerTime"]).Hour);
 	}
 
 	[Fact]

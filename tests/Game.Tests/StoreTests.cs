@@ -46,11 +46,12 @@ public class StoreTests
 	// The engine runs in this process (billing's test-only call works only here); game singletons
 	// live for the process, so this is the one in-process start.
 	[Fact]
-	public void PaidPurchasesCreditThePackTimesTheSaleAndSetVipAndRemoveAds()
+	public void PaidPurchasesCreditThePackTimesTheSaleSetVipAndRemoveAdsWhichStopsAdsAndIsRestored()
 	{
 		string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(dir);
-		File.WriteAllText(Path.Combine(dir, "parse-config.json"), PromosTests.SaleConfig);
+		// The sale, with interstitials on at every placement
+		File.WriteAllText(Path.Combine(dir, "parse-config.json"), PromosTests.SaleConfig.Substring(0, PromosTests.SaleConfig.Length - 1) + ", " + AdsOn + "}");
 		File.WriteAllText(Path.Combine(dir, "playerprefs.json"), "{\"ints\":{\"SessionId\":5},\"floats\":{},\"strings\":{}}");
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
 		Environment.SetEnvironmentVariable("PARSE_DATA_DIR", Path.Combine(dir, "parse"));
@@ -85,10 +86,51 @@ public class StoreTests
 		Tap("PromoBannerVIP(Clone)/MainCanvas/CloseButton", 1);
 		Tap("m_btnMenuGO", 1);
 		GoogleIAB.TestOnlySucceedNextPurchase();
-		Tap("m_RemoveAdsBtn", 2);
+		// Remove Ads: its toast shows, and closing the menu, a placement that shows an ad, shows none
+		TextWriter console = Console.Out;
+		var seen = new StringWriter();
+		Console.SetOut(seen);
+		try
+		{
+			Tap("m_RemoveAdsBtn", 2);
+			Assert.NotNull(StandIn.Find("NoAdsCongoPopup(Clone)"));
+			Tap("m_btnMenuGO", 1);
+		}
+		finally
+		{
+			Console.SetOut(console);
+		}
 		Assert.True(GameSaveManager.Instance.RemoveAdsPurchased);
 		Assert.Equal(5000 + 2 * 250000, GameSaveManager.Instance.TotalCoins);
+		Assert.Contains("AD Placement :: MenuClose", seen.ToString());
+		Assert.Contains("CANNOT SHOW AS REMOVE ADS is PURCHASED", seen.ToString());
+		Assert.DoesNotContain("interstitial shown", seen.ToString());
+
+		// Restore Purchases from the settings re-grants the owned Remove Ads (no second toast) and
+		// VIP; the consumed coin and candy packs are not re-granted
+		Tap("Theme4_Btn1", 1);		// the rate popup that shows instead of the ad: later
+		Tap("m_btnMenuGO", 1);
+		Tap("m_settingsBtn", 1);
+		seen = new StringWriter();
+		Console.SetOut(seen);
+		try
+		{
+			Tap("RestoreBtn", 2);
+		}
+		finally
+		{
+			Console.SetOut(console);
+		}
+		Assert.Contains("AdsManager :: OnRemoveAdsPurchased()", seen.ToString());
+		Assert.Null(StandIn.Find("NoAdsCongoPopup(Clone)"));
+		Assert.Contains("OnVIPTierPurchased - success: True", seen.ToString());
+		Assert.Equal(5000 + 2 * 250000, GameSaveManager.Instance.TotalCoins);
+		Assert.Equal(10 + 220, GameSaveManager.Instance.TotalCandy);
 	}
+
+	const string AdsOn = @"""adConfig"": {""adInterstitialOn"": true, ""adBannerOn"": true, ""adSkipDays"": 0, ""adProvider"": ""AdMob"",
+		""interstitialAdConfig"": {""intInitialAdInterval"": 0, ""intAdInterval"": 0, ""intDeltaInterval"": 0, ""intMaxInterval"": 0,
+		""intFrequencyCap"": 9, ""intFrequencyCapLow"": 9, ""intInitialSkipCounter"": 0, ""intSkipStep"": 0}}";
 
 	static void Tap(string name, float wait)
 	{
