@@ -35,4 +35,34 @@ public class PromosTests
 		Assert.DoesNotContain("BannerType=RemoteUrl", run.Output);
 		Assert.Equal("500,000", run.ScreenText("SaleBannerLimitedTime1(Clone)/MainCanvas/InfoArea/FinalValue"));
 	}
+
+	[Fact]
+	public void TheTwentiethSpinBringsTheComboBadgeAndTheThirtyThirdTheEarnCandyBadge()
+	{
+		const string To = "wait 1;type 4 50000;tap Save;wait 0.5;tap LoadGame;wait 6;tap m_collectBtn;wait 2;tap m_btnSpinGO;wait 5;";
+		var combo = new GameRun();
+		combo.Play("type 2 19;" + To + "tap NewUserOfferBadge;wait 1;screen;tap BuyComboBtn;wait 2", "GameTest");
+		Assert.Equal("NEW PLAYER COMBO", combo.ScreenText("m_newUserCombo1PopupGO/Title"));
+		Assert.Contains("newusercombo1 failed: user cancelled", combo.Output);
+
+		var candy = new GameRun();
+		candy.Play("type 2 32;" + To + "tap m_bee7OwnPromoGO;wait 2", "GameTest");
+		Assert.Contains("[Ads] Fyber offer wall shown: Candy", candy.Output);
+	}
+
+	[Fact]
+	public void ThePlaneCarriesTheRateBannerWhoseTapCreditsItsCandyOnce()
+	{
+		// With this seed the plane's first promo of the sixth session is the rate banner, up after the 15th spin
+		// (the level-up, machine-unlock and rate popups that come on the way are closed or put off)
+		var run = new GameRun();
+		System.IO.File.WriteAllText(System.IO.Path.Combine(run.DataDir, "playerprefs.json"), SixthSession);
+		string spin = "tap m_btnSpinGO;wait 5;tap LevelManager/m_levelUpPopupGO/CollectBtn;tap MachineUnlockPopup(Clone)/closebtn;tap m_genericPopupGO/Theme4_Btn1;wait 1;";
+		run.Play("wait 1;type 4 90000;tap Save;wait 0.5;tap LoadGame;wait 6;tap m_collectBtn;wait 2;" + string.Concat(System.Linq.Enumerable.Repeat(spin, 15)) +
+			"screen;tap m_rateUsBannerGO;wait 3;tap m_rateUsBannerGO;wait 1;screen", "GameTest", env: SyncTests.Online);
+		Assert.Equal("RATE GAME!", run.ScreenText("m_planeBannerGO/Banners/m_rateUsBannerGO/TextPre"));
+		Assert.Single(System.Text.RegularExpressions.Regex.Matches(run.Output, "OpenURL: market://details"));
+		Assert.Equal("6", run.ScreenText("HUD/m_txtTotalCandyGO"));
+		Assert.Equal(1, run.PrefInt("Rate_IsDone"));
+	}
 }

@@ -16,7 +16,7 @@ public class SyncTests
 {
 	const string Config = "{\"sync\":{\"on\":true,\"useObjId\":false,\"type\":\"auto\",\"spins\":5,\"saveInterval\":3600}}";
 	const string SignIn = "wait 3;tap m_GPLoginBtnGO;wait 3;";
-	static readonly Dictionary<string, string> Online = new Dictionary<string, string> { { "GAME_HTTP_PROXY", "http://127.0.0.1:" + Responder() } };
+	internal static readonly Dictionary<string, string> Online = new Dictionary<string, string> { { "GAME_HTTP_PROXY", "http://127.0.0.1:" + Responder() } };
 
 	// Answers every request with 200 and a page the probe accepts
 	static int Responder()
