@@ -39,6 +39,7 @@ public sealed class GameRun
 		psi.Environment["GAME_DATA_DIR"] = DataDir;
 		psi.Environment["PARSE_DATA_DIR"] = ParseDir;
 		psi.Environment["GAME_SEED"] = seed.ToString();
+		psi.Environment["GAME_HTTP_PROXY"] = "http://127.0.0.1:9";
 		if (env != null)
 		{
 			foreach (var kv in env)

@@ -2,6 +2,7 @@
 // makes purchases succeed, through the billing stand-in's test-only call.
 using System;
 using System.IO;
+using System.Text.Json.Nodes;
 using Prime31;
 using UnityEngine;
 using Xunit;
@@ -50,23 +51,38 @@ public class StoreTests
 	{
 		string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(dir);
-		// The sale, with interstitials on at every placement
-		File.WriteAllText(Path.Combine(dir, "parse-config.json"), PromosTests.SaleConfig.Substring(0, PromosTests.SaleConfig.Length - 1) + ", " + AdsOn + "}");
+		// The sale, with interstitials on at every placement, and sync on with no save interval
+		File.WriteAllText(Path.Combine(dir, "parse-config.json"), PromosTests.SaleConfig.Substring(0, PromosTests.SaleConfig.Length - 1) + ", " + AdsOn
+			+ ", \"sync\": {\"on\": true, \"useObjId\": false, \"type\": \"auto\", \"spins\": 5, \"saveInterval\": 0}}");
 		File.WriteAllText(Path.Combine(dir, "playerprefs.json"), "{\"ints\":{\"SessionId\":5},\"floats\":{},\"strings\":{}}");
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
 		Environment.SetEnvironmentVariable("PARSE_DATA_DIR", Path.Combine(dir, "parse"));
 		Scenes.RegisterAll();
 		StandIn.Reset();
-		StandIn.Start("SplashScreen");
+		// Online (the local responder) for the sign-in's probe: Start takes the proxy from the environment
+		Environment.SetEnvironmentVariable("GAME_HTTP_PROXY", SyncTests.Online["GAME_HTTP_PROXY"]);
+		try
+		{
+			StandIn.Start("SplashScreen");
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("GAME_HTTP_PROXY", null);
+		}
 		StandIn.Wait(3);
-		Tap("m_LaterBtnGO", 5);
+		Tap("m_GPLoginBtnGO", 8);
 		Tap("m_collectBtn", 3);
 		Tap("BuyBtn", 2);		// the x2 coin sale banner opens the coin store
 
+		// The welcome collect adds the starting balance once more for a signed-in player (SlotGame.OnWelcomeCollectClick)
+		const int Coins = 2 * 5000 + 2 * 250000;
 		int xp = LevelManager.Instance.TotalXP;
 		GoogleIAB.TestOnlySucceedNextPurchase();
 		Tap("CoinPack2", 2);
-		Assert.Equal(5000 + 2 * 250000, GameSaveManager.Instance.TotalCoins);
+		Assert.Equal(Coins, GameSaveManager.Instance.TotalCoins);
+		// The purchase saves the signed-in player's data to the server (StoreManager.UpdatePurchase)
+		string saved = File.ReadAllText(Directory.GetFiles(Path.Combine(dir, "parse", "PlayerData"), "*.json")[0]);
+		Assert.Equal(Coins, (long)JsonNode.Parse(saved)["totalCoins"]);
 		Assert.Equal(1.99f, GameStatsManager.Instance.TotalPurchaseAmount, 3);
 		Assert.True(LevelManager.Instance.TotalXP > xp);
 		Assert.Null(StandIn.Find("PromoBannerVIP(Clone)"));
@@ -101,7 +117,7 @@ public class StoreTests
 			Console.SetOut(console);
 		}
 		Assert.True(GameSaveManager.Instance.RemoveAdsPurchased);
-		Assert.Equal(5000 + 2 * 250000, GameSaveManager.Instance.TotalCoins);
+		Assert.Equal(Coins, GameSaveManager.Instance.TotalCoins);
 		Assert.Contains("AD Placement :: MenuClose", seen.ToString());
 		Assert.Contains("CANNOT SHOW AS REMOVE ADS is PURCHASED", seen.ToString());
 		Assert.DoesNotContain("interstitial shown", seen.ToString());
@@ -124,7 +140,7 @@ public class StoreTests
 		Assert.Contains("AdsManager :: OnRemoveAdsPurchased()", seen.ToString());
 		Assert.Null(StandIn.Find("NoAdsCongoPopup(Clone)"));
 		Assert.Contains("OnVIPTierPurchased - success: True", seen.ToString());
-		Assert.Equal(5000 + 2 * 250000, GameSaveManager.Instance.TotalCoins);
+		Assert.Equal(Coins, GameSaveManager.Instance.TotalCoins);
 		Assert.Equal(10 + 220, GameSaveManager.Instance.TotalCandy);
 	}
 
