@@ -24,17 +24,13 @@ public static partial class Scenes
 
 	static GameObject Mg2Go(string name, GameObject parent, bool active = true, float x = 0, float y = 0)
 	{
-		GameObject go = new GameObject(name);
-		if (parent != null) go.transform.SetParent(parent.transform, false);
+		GameObject go = SlotGo(name, parent, active);
 		go.transform.localPosition = new Vector3(x, y, 0);
-		if (!active) go.SetActive(false);
 		return go;
 	}
 	static GameObject Mg2Text(string name, GameObject parent, string text = "", bool active = true)
 	{
-		GameObject go = Mg2Go(name, parent, active);
-		go.AddComponent<TextMesh>().text = text;
-		return go;
+		return SlotText(name, parent, text, active).gameObject;
 	}
 	static GameObject Mg2UIText(string name, GameObject parent, string text = "", bool active = true)
 	{
@@ -61,23 +57,17 @@ public static partial class Scenes
 		if (label != null) b.m_btnTextGO = Mg2Text("Text", go, label);
 		return go;
 	}
-	static Sprite Mg2Sprite(string name)
-	{
-		Sprite s = Sprite.Create(new Texture2D(100, 100), new Rect(0, 0, 100, 100), new Vector2(0.5f, 0.5f));
-		s.name = name;
-		return s;
-	}
 
 	// Candy Hunt: nine face-down cards hide three pairs and three single prizes; three tries to turn a pair
 	static GameObject BuildMg2CandyHunt()
 	{
 		GameObject root = Mg2Go("CandyHunt", null);
 		CandyHuntLogic hunt = root.AddComponent<CandyHuntLogic>();
-		hunt.m_coinSprite = Mg2Sprite("coin");
-		hunt.m_candySprite = Mg2Sprite("candy");
+		hunt.m_coinSprite = SlotSprite("coin");
+		hunt.m_candySprite = SlotSprite("candy");
 		foreach (int coins in new int[] { 1000, 2000, 5000, 10000 }) hunt.m_rewardsList.Add(new DailyBonus.Reward { Coins = coins });
 		foreach (int candy in new int[] { 1, 2, 3, 5 }) hunt.m_rewardsList.Add(new DailyBonus.Reward { Candy = candy });
-		for (int i = 0; i < 6; i++) hunt.m_cardsBGIcons.Add(Mg2Sprite("card_bg_" + i));
+		for (int i = 0; i < 6; i++) hunt.m_cardsBGIcons.Add(SlotSprite("card_bg_" + i));
 
 		hunt.m_inGameGO = Mg2Go("InGame", root);
 		Mg2UIText("ChancesTitle", hunt.m_inGameGO, "CHANCES");
@@ -124,10 +114,10 @@ public static partial class Scenes
 	{
 		GameObject root = Mg2Go("Match2TempleGame", null);
 		Match2TempleLogic temple = root.AddComponent<Match2TempleLogic>();
-		for (int i = 0; i < Mg2TempleCards; i++) temple.m_symbolsSpriteList.Add(Mg2Sprite("symbol_" + (i + 1)));
-		for (int i = 0; i < 3; i++) temple.m_roundsSpriteList[i] = Mg2Sprite("round_" + (i + 1));
-		temple.m_btnPartRoundGreenLightSprite = Mg2Sprite("light_green");
-		temple.m_btnPartRoundRedLightSprite = Mg2Sprite("light_red");
+		for (int i = 0; i < Mg2TempleCards; i++) temple.m_symbolsSpriteList.Add(SlotSprite("symbol_" + (i + 1)));
+		for (int i = 0; i < 3; i++) temple.m_roundsSpriteList[i] = SlotSprite("round_" + (i + 1));
+		temple.m_btnPartRoundGreenLightSprite = SlotSprite("light_green");
+		temple.m_btnPartRoundRedLightSprite = SlotSprite("light_red");
 
 		// the start screen: the coins, the wager the slider gives, play
 		temple.m_startScreenGO = Mg2Go("m_startScreenGO", root);
@@ -328,10 +318,10 @@ public static partial class Scenes
 	static TurkeyBodySprites Mg2BodySprites(string colour)
 	{
 		TurkeyBodySprites s = new TurkeyBodySprites();
-		s.Body = Mg2Sprite(colour + "_body");
-		s.Tail = Mg2Sprite(colour + "_tail");
-		s.Wing = Mg2Sprite(colour + "_wing");
-		s.Leg = Mg2Sprite(colour + "_leg");
+		s.Body = SlotSprite(colour + "_body");
+		s.Tail = SlotSprite(colour + "_tail");
+		s.Wing = SlotSprite(colour + "_wing");
+		s.Leg = SlotSprite(colour + "_leg");
 		return s;
 	}
 }
