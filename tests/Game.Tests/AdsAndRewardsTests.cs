@@ -1,11 +1,7 @@
 // Job [N]: ads, rewarded videos, earning candy, free coins, the HUD bonus and sharing, from the program's start.
 using System;
-using System.Diagnostics;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Text;
-using System.Threading;
 using Xunit;
 
 public class AdsAndRewardsTests
@@ -67,9 +63,9 @@ public class AdsAndRewardsTests
 	{
 		var run = new GameRun(Rewards);
 		File.WriteAllText(Path.Combine(run.DataDir, "playerprefs.json"), "{\"ints\":{\"SessionId\":5},\"floats\":{},\"strings\":{}}");
-		string output = PlayOnline(run, ToTheMachine + "wait 5;tap CollectButton;wait 1;tap CandyEarnButton;wait 2;tap RewardedVideo;wait 2;" +
+		string output = run.Play(ToTheMachine + "wait 5;tap CollectButton;wait 1;tap CandyEarnButton;wait 2;tap RewardedVideo;wait 2;" +
 			"tap Facebook;wait 1;tap Facebook;wait 1;tap Twitter;wait 1;tap Twitter;wait 1;tap RateUs;wait 1;tap RateUs;wait 1;" +
-			"tap OfferWall;wait 2;tap InviteFriends;wait 2;screen");
+			"tap OfferWall;wait 2;tap InviteFriends;wait 2;screen", env: SyncTests.Online);
 		Assert.Contains("[Ads] Chartboost rewarded video completed: Default, reward 5", output);
 		Assert.Equal(1, Count(output, "OpenURL: fb://page/"));
 		Assert.Equal(1, Count(output, "OpenURL: https://twitter.com/"));
@@ -101,7 +97,7 @@ public class AdsAndRewardsTests
 
 		// Its timer over, the button pays again
 		string prefs = File.ReadAllText(Path.Combine(run.DataDir, "playerprefs.json"));
-		string past = DateTime.Now.AddMinutes(-2).ToString();
+		string past = run.Now.AddMinutes(-2).ToString();
 		File.WriteAllText(Path.Combine(run.DataDir, "playerprefs.json"),
 			System.Text.RegularExpressions.Regex.Replace(prefs, "\"FreeCoinsTime\": \"[^\"]*\"", "\"FreeCoinsTime\": \"" + past + "\""));
 		run.Play("wait 3;tap m_LaterBtnGO;wait 6;tap m_btnBetMaxGO;wait 2;tap m_freeCoinsBtn;wait 3;screen");
@@ -113,7 +109,7 @@ public class AdsAndRewardsTests
 	{
 		var run = new GameRun(Rewards);
 		File.WriteAllText(Path.Combine(run.DataDir, "playerprefs.json"),
-			"{\"ints\":{},\"floats\":{},\"strings\":{\"HUDBonusCollectTime\":\"" + DateTime.Now.AddHours(-3) + "\"}}");
+			"{\"ints\":{},\"floats\":{},\"strings\":{\"HUDBonusCollectTime\":\"" + run.Now.AddHours(-3) + "\"}}");
 		run.Play(ToTheMachine + "wait 5;tap CollectButton;wait 1;screen;wait 3;screen");
 		Assert.Contains("BonusManager::OnCollectBonusClick() coins=300 candy=2", run.Output);
 		Assert.Equal("5,300", run.ScreenText("HUD/m_txtTotalCoinsGO"));
@@ -149,49 +145,5 @@ public class AdsAndRewardsTests
 		int n = 0;
 		for (int i = text.IndexOf(part); i >= 0; i = text.IndexOf(part, i + 1)) n++;
 		return n;
-	}
-
-	// Plays with the internet probe pointed at a local responder that answers as the web would
-	static string PlayOnline(GameRun run, string commands)
-	{
-		var listener = new TcpListener(IPAddress.Loopback, 0);
-		listener.Start();
-		var responder = new Thread(() =>
-		{
-			try
-			{
-				while (true)
-				{
-					using (TcpClient client = listener.AcceptTcpClient())
-					{
-						NetworkStream stream = client.GetStream();
-						var request = new StreamReader(stream);
-						while (!string.IsNullOrEmpty(request.ReadLine())) { }
-						byte[] body = Encoding.ASCII.GetBytes("<html itemtype=\"http://schema.org/WebPage\"></html>");
-						byte[] head = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n");
-						stream.Write(head, 0, head.Length);
-						stream.Write(body, 0, body.Length);
-					}
-				}
-			}
-			catch (SocketException) { }
-		}) { IsBackground = true };
-		responder.Start();
-		var psi = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, UseShellExecute = false, WorkingDirectory = run.DataDir };
-		psi.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Host.dll"));
-		psi.Environment["GAME_DATA_DIR"] = run.DataDir;
-		psi.Environment["PARSE_DATA_DIR"] = run.ParseDir;
-		psi.Environment["GAME_SEED"] = "1";
-		psi.Environment["GAME_HTTP_PROXY"] = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port;
-		using (Process p = Process.Start(psi))
-		{
-			var output = p.StandardOutput.ReadToEndAsync();
-			p.StandardInput.Write(commands.Replace(";", "\n") + "\n");
-			p.StandardInput.Close();
-			p.WaitForExit(240000);
-			listener.Stop();
-			run.Output = output.Result;
-		}
-		return run.Output;
 	}
 }

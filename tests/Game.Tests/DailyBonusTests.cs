@@ -11,7 +11,7 @@ public class DailyBonusTests
 	static GameRun Returning(int day, int daysAgo, string moreStrings = "")
 	{
 		var run = new GameRun();
-		string date = DateTime.Today.AddDays(-daysAgo).ToString();
+		string date = GameRun.Day.Date.AddDays(-daysAgo).ToString();
 		File.WriteAllText(Path.Combine(run.DataDir, "playerprefs.json"),
 			"{\"ints\":{\"WelcomeScreen\":1,\"DB_CurrentDay\":" + day + "},\"floats\":{},\"strings\":{\"DB_LPDate\":\"" + date + "\"" + moreStrings + "}}");
 		return run;
@@ -27,7 +27,7 @@ public class DailyBonusTests
 		Assert.Equal("2,000", coins);
 		Assert.Equal("7,000", run.ScreenText("m_txtTotalCoinsGO"));
 		Assert.Equal(2, run.PrefInt("DB_CurrentDay"));
-		Assert.Equal(DateTime.Today, DateTime.Parse(run.Prefs()["DB_LPDate"]));
+		Assert.Equal(GameRun.Day.Date, DateTime.Parse(run.Prefs()["DB_LPDate"]));
 	}
 
 	[Fact]
@@ -62,7 +62,7 @@ public class DailyBonusTests
 	[Fact]
 	public void PlayerFlaggedByTheClockCheckGetsNone()
 	{
-		string future = DateTime.Now.AddDays(2).ToString();
+		string future = GameRun.Day.AddDays(2).ToString();
 		GameRun run = Returning(1, 1, ",\"Stats_LastPlayedDate\":\"" + future + "\"");
 		run.Play(Start + "screen");
 		Assert.Contains("HACKER. DailyBonus not triggered", run.Output);

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Text.Json;
+using System.Threading;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = false, MaxParallelThreads = 4)]
@@ -26,11 +27,21 @@ public sealed class GameRun
 		}
 	}
 
-	/// <summary>Starts the game (the named scene, or SplashScreen) and types the commands, one a line.</summary>
-	public string Play(string commands, string scene = null, int seed = 1, IDictionary<string, string> env = null)
+	/// <summary>The day and time that every start begins at unless a test gives its own.</summary>
+	public static readonly DateTime Day = new DateTime(2026, 12, 13, 12, 0, 0);
+	/// <summary>The time the next start begins at: the game runs under faketime, its clock running on
+	/// from there, and each start moves this on by the time it took, as the real clock would.</summary>
+	public DateTime Now = Day;
+
+	/// <summary>Starts the game (the named scene, or SplashScreen) and types the commands, one a line;
+	/// with a pause, the player then waits that many seconds of real clock before typing the rest.</summary>
+	public string Play(string commands, string scene = null, int seed = 1, IDictionary<string, string> env = null, int pauseSeconds = 0, string after = null)
 	{
 		string host = Path.Combine(AppContext.BaseDirectory, "Host.dll");
-		var psi = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false, WorkingDirectory = DataDir };
+		var psi = new ProcessStartInfo("faketime") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false, WorkingDirectory = DataDir };
+		psi.ArgumentList.Add("-f");
+		psi.ArgumentList.Add("@" + Now.ToString("yyyy-MM-dd HH:mm:ss"));
+		psi.ArgumentList.Add("dotnet");
 		psi.ArgumentList.Add(host);
 		if (scene != null)
 		{
@@ -47,11 +58,18 @@ public sealed class GameRun
 				psi.Environment[kv.Key] = kv.Value;
 			}
 		}
+		Stopwatch took = Stopwatch.StartNew();
 		using (Process p = Process.Start(psi))
 		{
 			var err = p.StandardError.ReadToEndAsync();
 			var outp = p.StandardOutput.ReadToEndAsync();
 			p.StandardInput.Write(commands.Replace(";", "\n") + "\n");
+			if (after != null)
+			{
+				p.StandardInput.Flush();
+				Thread.Sleep(pauseSeconds * 1000);
+				p.StandardInput.Write(after.Replace(";", "\n") + "\n");
+			}
 			p.StandardInput.Close();
 			if (!p.WaitForExit(240000))
 			{
@@ -60,6 +78,7 @@ public sealed class GameRun
 			}
 			Output = outp.Result + err.Result;
 		}
+		Now += took.Elapsed + TimeSpan.FromSeconds(1);
 		return Output;
 	}
 

@@ -14,7 +14,7 @@ public class LobbyTests
 	{
 		var run = new GameRun(config);
 		run.Play("wait 1;type 4 5000;type 6 " + candy + ";tap Save;wait 0.5", "GameTest");
-		SetPrefs(run, "WelcomeScreen", 1, "DB_LPDate", DateTime.Now.Date.ToString());
+		SetPrefs(run, "WelcomeScreen", 1, "DB_LPDate", run.Now.Date.ToString());
 		return run;
 	}
 
@@ -66,7 +66,7 @@ public class LobbyTests
 	[Fact]
 	public void AMachineFreeTodayCanBePlayedAndOnceItsWindowEndsTheGameGoesBackToFunFair()
 	{
-		string today = DateTime.Now.ToString("dd-MM");
+		string today = GameRun.Day.ToString("dd-MM");
 		var run = Player("{\"configFetchTTL\":0,\"machineInfo\":{\"Mardi_Gras\":{\"free-start\":\"" + today + "\",\"free-end\":\"" + today + "\"}}}", 10);
 		run.Play("wait 3;tap m_LaterBtnGO;wait 5;screen;tap playbtn;wait 4");
 		Assert.Equal("Hurray, Play Free!", run.ScreenText("MachineUnlockPopup(Clone)/m_titleText"));

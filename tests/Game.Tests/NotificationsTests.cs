@@ -1,7 +1,6 @@
 // Notifications (issue [M]) from the program's start: reminders scheduled on pause or quit, kept by the
 // push stand-in in the data folder's notifications.json, and opened from the tray with `notification N`.
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Text.Json.Nodes;
 using Xunit;
@@ -14,7 +13,7 @@ public class NotificationsTests
 	{
 		var run = new GameRun();
 		File.WriteAllText(Path.Combine(run.DataDir, "playerprefs.json"), "{\"ints\":{\"WelcomeScreen\":1},\"floats\":{},\"strings\":{\"DB_LPDate\":\""
-			+ DateTime.Today.ToString() + "\"" + moreStrings + "}}");
+			+ GameRun.Day.Date.ToString() + "\"" + moreStrings + "}}");
 		return run;
 	}
 
@@ -60,12 +59,10 @@ public class NotificationsTests
 	[Fact]
 	public void RemindersDueBeforeSevenInTheMorningMoveToSeven()
 	{
-		// The game runs in a time zone where it is about 4 in the morning now
-		int offset = 4 - DateTime.UtcNow.Hour;
-		if (offset < -12) offset += 24;
-		string zone = offset == 0 ? "Etc/GMT" : "Etc/GMT" + (offset > 0 ? "-" : "+") + Math.Abs(offset);
+		// The game starts at 4 in the morning
 		GameRun run = Returning();
-		run.Play(Start + "pause;quit", env: new Dictionary<string, string> { { "TZ", zone } });
+		run.Now = GameRun.Day.Date.AddHours(4);
+		run.Play(Start + "pause;quit");
 		JsonArray tray = JsonNode.Parse(File.ReadAllText(Path.Combine(run.DataDir, "notifications.json"))).AsArray();
 		Assert.Equal(10, tray.Count);
 		foreach (JsonNode k in tray)
@@ -75,7 +72,7 @@ public class NotificationsTests
 	[Fact]
 	public void FlaggedPlayerGetsOnlyRewardlessReminders()
 	{
-		GameRun run = Returning(",\"Stats_LastPlayedDate\":\"" + DateTime.Now.AddDays(2) + "\"");
+		GameRun run = Returning(",\"Stats_LastPlayedDate\":\"" + GameRun.Day.AddDays(2) + "\"");
 		run.Play(Start + "pause;quit");
 		string tray = File.ReadAllText(Path.Combine(run.DataDir, "notifications.json"));
 		Assert.Contains("PRR1d", tray);
@@ -87,7 +84,7 @@ public class NotificationsTests
 	{
 		var run = new GameRun("{\"notifPayload\":\"{\\\"id\\\":\\\"push7\\\",\\\"navto\\\":1}\"}");
 		File.WriteAllText(Path.Combine(run.DataDir, "playerprefs.json"), "{\"ints\":{\"WelcomeScreen\":1},\"floats\":{},\"strings\":{}}");
-		string push = "{\"message\":\"New machines!\",\"due\":\"" + DateTime.Now.ToString("s") + "\",\"userData\":null,\"remote\":true}";
+		string push = "{\"message\":\"New machines!\",\"due\":\"" + run.Now.ToString("s") + "\",\"userData\":null,\"remote\":true}";
 		File.WriteAllText(Path.Combine(run.DataDir, "notifications.json"), "[" + push + "," + push + "]");
 		run.Play("notification 1;" + Start + "screen");
 		Assert.Contains("Notification NavTo {Type=Push, Screen=CoinStore}", run.Output);

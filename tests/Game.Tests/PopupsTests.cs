@@ -9,7 +9,7 @@ public class PopupsTests
 	{
 		var run = new GameRun();
 		run.Play("wait 1;type 4 100000;type 6 20;tap Save;wait 0.5", "GameTest");
-		LobbyTests.SetPrefs(run, "SessionId", 3, "WelcomeScreen", 1, "DB_LPDate", DateTime.Now.Date.ToString());
+		LobbyTests.SetPrefs(run, "SessionId", 3, "WelcomeScreen", 1, "DB_LPDate", run.Now.Date.ToString());
 		run.Play("wait 3;tap m_LaterBtnGO;wait 8;screen");
 		Assert.Null(run.ScreenText("m_genericPopupGO/m_titleTxtGO"));
 
@@ -70,7 +70,7 @@ public class PopupsTests
 	public void ALastPlayedDateInTheFutureFlagsThePlayerAndNoCoinsAreKept()
 	{
 		var run = LobbyTests.Player(null, 10);
-		LobbyTests.SetPrefs(run, "Stats_LastPlayedDate", DateTime.Now.AddDays(3).ToString());
+		LobbyTests.SetPrefs(run, "Stats_LastPlayedDate", run.Now.AddDays(3).ToString());
 		run.Play("wait 3;tap m_LaterBtnGO;wait 6;screen;tap Theme3_Btn1;wait 1;tap m_btnSpinGO;wait 6;screen");
 		Assert.Equal("SCORE/DATE ERROR!", run.ScreenText("m_genericPopupGO/m_titleTxtGO"));
 		Assert.NotEqual("5,000", run.ScreenText("HUD/m_txtTotalCoinsGO"));

@@ -120,7 +120,7 @@ public class SyncTests
 		Assert.Equal(5000, (long)Player(run)["totalCoins"]);
 
 		string before = (string)Player(run)["updatedAt"];
-		WritePrefs(run, "PlayerData_UploadTime", DateTime.Now.AddHours(-2).ToString());
+		WritePrefs(run, "PlayerData_UploadTime", run.Now.AddHours(-2).ToString());
 		run.Play("wait 8;" + Spins5, env: Online);
 		Assert.Contains("Data saved to server successfully!", run.Output);
 		Assert.NotEqual(before, (string)Player(run)["updatedAt"]);
@@ -138,7 +138,7 @@ public class SyncTests
 		Assert.Contains("Not SAVED as DataSyncInterval not crossed!", run.Output);
 		Assert.Equal(5000, (long)Player(run)["totalCoins"]);
 
-		WritePrefs(run, "PlayerData_UploadTime", DateTime.Now.AddHours(-2).ToString());
+		WritePrefs(run, "PlayerData_UploadTime", run.Now.AddHours(-2).ToString());
 		run.Play(Jackpot, "GameTest", env: Online);
 		Assert.Contains("Data saved to server successfully!", run.Output);
 		// 50,000 - 75 + 2,500 x 25, saved before the jackpot's XP adds the level-up coins
@@ -186,7 +186,7 @@ public class SyncTests
 		Assert.Null(PlayerFile(offline));
 
 		var flagged = new GameRun(Config);
-		WritePrefs(flagged, "Stats_HackDate", DateTime.Now.AddDays(2).ToString());
+		WritePrefs(flagged, "Stats_HackDate", flagged.Now.AddDays(2).ToString());
 		flagged.Play("wait 3;tap m_GPLoginBtnGO;wait 1;screen;wait 5", env: Online);
 		Assert.Contains("errorCode: Hacker", flagged.Output);
 		Assert.Null(PlayerFile(flagged));

@@ -192,4 +192,18 @@ public class ThemeFeaturesTests
 		Assert.Equal("10,125", run.ScreenText("m_mainPopupCounterTextGO"));
 		Assert.DoesNotContain("m_finalPayoutScreenGO/CollectBtn", output);
 	}
+
+	[Fact]
+	public void FromJanuaryFirstAJackpotOpensTheNewYearBallsPayoutAndCollectPaysThePool()
+	{
+		GameRun run = OnTheme((int)Theme.Fun_Fair, -1, true);
+		LobbyTests.SetPrefs(run, "NYJkpt_Collected_Amount", 10000);
+		run.Now = new DateTime(2027, 1, 3, 12, 0, 0);
+		string output = run.Play(Forced(12) + "tap m_btnSpinGO;wait 10;screen;tap m_finalPayoutScreenGO/CollectBtn;wait 5;screen", "GameTest");
+		// the pool, 5% of the 62,500 jackpot, 1,000 for the new session and 5,000 for the jackpot's level-up
+		int payout = output.IndexOf("m_finalPayoutScreenGO/Winning/Value: ");
+		Assert.Equal(19125, Amount(output, payout, "m_finalPayoutScreenGO/Winning/Value: "));
+		Assert.Equal(BalanceBefore(output, payout) + 19125, BalanceAfter(output, payout));
+		Assert.Equal(1, run.PrefInt("NYJkpt_PaidOut"));
+	}
 }
