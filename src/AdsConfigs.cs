@@ -4,5 +4,5 @@
 /// </summary>
 public static class AdsConfigs
 {
-	public static string[] AdColonyZonalIDs = { "zone-0", "zone-1" };
+	public static string[] AdColonyZonalIDs = { "YOUR_ADCOLONY_AS_ZONE_ID", "YOUR_ADCOLONY_FS_ZONE_ID", "YOUR_ADCOLONY_CANDY_ZONE_ID" };
 }

@@ -464,9 +464,8 @@ public class DailyBonus : MonoBehaviour
 
                 if (reward.Candy > 0)
                 {
-                    // Coins and candy in the double layout write to the same RewardCoinText, so
-                    // when both are present the candy count is the one animated in.
-                    GameController.Instance.GameRefObject.GetComponent<SlotGame>().AnimateDigitsOnText(RewardGO.transform.FindChild("RewardCoinText").GetComponent<TextMesh>().gameObject, 0, reward.Candy, false);
+                    // With coins in the first text, the candy count goes in the second.
+                    GameController.Instance.GameRefObject.GetComponent<SlotGame>().AnimateDigitsOnText(RewardGO.transform.FindChild(reward.Coins > 0 ? "RewardFSText" : "RewardCoinText").GetComponent<TextMesh>().gameObject, 0, reward.Candy, false);
                     RewardGO.transform.FindChild("CandyImg").gameObject.SetActive(true);
                 }
 

@@ -1046,9 +1046,9 @@ public class Match2TempleLogic : MonoBehaviour
 
             if (currentRoundReplay)
             {
-                // The replay puts back m_currentWagerAmount and sets it as the winnings, so
-                // StartNextRound stakes the same amount again in the same round.
-                GameSaveManager.Instance.TotalCoins += m_currentWagerAmount;
+                // The replay puts back what the loss took and sets the round's wager as the
+                // winnings, so StartNextRound stakes the same amount again in the same round.
+                GameSaveManager.Instance.TotalCoins += m_originalWagerAmount;
                 m_coinsWonAmount = m_currentWagerAmount;
                 StartNextRound(m_currentRoundNo);
                 // This must follow StartNextRound, which unlocks the round panel, so the old red

@@ -859,8 +859,7 @@ public class NotificationManager : MonoBehaviour
 		
 		userdata[UD_NOTIF_ID] = "PRR30d_msg"+(choice+1);
 		userdata[UD_REWARDS][UD_REWARDS_ITEM] = RewardType.Coins.ToString();
-		// The payload grants 250000 coins, while the texts mention 200K.
-		userdata[UD_REWARDS][UD_REWARDS_VALUE].AsInt = 250000;
+		userdata[UD_REWARDS][UD_REWARDS_VALUE].AsInt = 200000;
 		
 		DateTime time = GetAdjustedNotificationTime(m_notifDay30);
 		userdata[UD_TRIGGER_TIME] = time.ToString();

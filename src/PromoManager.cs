@@ -1253,10 +1253,7 @@ public class PromoManager : MonoBehaviour {
 								m_saleBannersList[0].bannerGO.transform.Find("MainCanvas/InfoArea/FinalValue").GetComponent<RectTransform>().localPosition = new Vector3(0, 3.0f, 0.0f);
 								m_saleBannersList[0].bannerGO.transform.Find("MainCanvas/InfoArea/OriginalValue").GetComponent<Text>().text = D88Utils.GetFormattedCurrency(m_saleBannersList[0].origPrice) + "$";
 								m_saleBannersList[0].bannerGO.transform.Find("MainCanvas/InfoArea/Price").GetComponent<Text>().text = string.Format("{0} {1}", D88Utils.GetFormattedCurrency((long)m_saleBannersList[0].finalQuantity), purchaseQtyType);
-								// Percentage off is divided by the final price, not the original:
-								// with 10 originally and 5 on sale, the badge shows (10-5)/5*100 =
-								// 100%.
-								m_saleBannersList[0].bannerGO.transform.Find("MainCanvas/OffBadge/ValueText").GetComponent<Text>().text = (int)(((m_saleBannersList[0].origPrice) - (m_saleBannersList[0].finalPrice)) / (m_saleBannersList[0].finalPrice) * 100) + "%";
+								m_saleBannersList[0].bannerGO.transform.Find("MainCanvas/OffBadge/ValueText").GetComponent<Text>().text = (int)(((m_saleBannersList[0].origPrice) - (m_saleBannersList[0].finalPrice)) / (m_saleBannersList[0].origPrice) * 100) + "%";
 								m_saleBannersList[0].bannerGO.transform.Find("MainCanvas/OffBadge/OffText").GetComponent<Text>().text = "OFF";
 							}
 							else if (m_saleBannersList[0].saleType == SaleType.StoreComboDisc)
@@ -1275,7 +1272,7 @@ public class PromoManager : MonoBehaviour {
 										m_saleBannersList[0].bannerGO.transform.Find("MainCanvas/InfoArea/FinalValue").GetComponent<RectTransform>().localPosition = new Vector3(0, 3.0f, 0.0f);
 										m_saleBannersList[0].bannerGO.transform.Find("MainCanvas/InfoArea/OriginalValue").gameObject.SetActive(false);
 										m_saleBannersList[0].bannerGO.transform.Find("MainCanvas/InfoArea/Price").GetComponent<Text>().text = string.Format("${0}", D88Utils.GetFormattedCurrency(comboToDispaly.finalPrice)); ;
-										m_saleBannersList[0].bannerGO.transform.Find("MainCanvas/OffBadge/ValueText").GetComponent<Text>().text = (int)(((comboToDispaly.origPrice) - (comboToDispaly.finalPrice)) / (comboToDispaly.finalPrice) * 100) + "%";
+										m_saleBannersList[0].bannerGO.transform.Find("MainCanvas/OffBadge/ValueText").GetComponent<Text>().text = (int)(((comboToDispaly.origPrice) - (comboToDispaly.finalPrice)) / (comboToDispaly.origPrice) * 100) + "%";
 										m_saleBannersList[0].bannerGO.transform.Find("MainCanvas/OffBadge/OffText").GetComponent<Text>().text = "OFF";
 										m_saleBannersList[0].bannerGO.transform.Find("MainCanvas/InfoArea/TypeImg/CoinImg").gameObject.SetActive(true);
 										m_saleBannersList[0].bannerGO.transform.Find("MainCanvas/InfoArea/TypeImg/CoinImg").transform.localPosition = new Vector3(-1.62f, 1.64f, 0);
@@ -1338,7 +1335,7 @@ public class PromoManager : MonoBehaviour {
 								m_saleBannersList[0].bannerGO.transform.Find("MainCanvas/InfoArea/FinalValue").GetComponent<RectTransform>().position = new Vector3(0, 3.0f, 0.0f);
 								m_saleBannersList[0].bannerGO.transform.Find("MainCanvas/InfoArea/OriginalValue").GetComponent<Text>().text = D88Utils.GetFormattedCurrency(m_saleBannersList[0].origPrice) + "$";
 								m_saleBannersList[0].bannerGO.transform.Find("MainCanvas/InfoArea/Price").GetComponent<Text>().text = string.Format("{0} {1}", D88Utils.GetFormattedCurrency((long)m_saleBannersList[0].finalQuantity), purchaseQtyType);
-								m_saleBannersList[0].bannerGO.transform.Find("MainCanvas/OffBadge/ValueText").GetComponent<Text>().text = (int)(((m_saleBannersList[0].origPrice) - (m_saleBannersList[0].finalPrice)) / (m_saleBannersList[0].finalPrice) * 100) + "%";
+								m_saleBannersList[0].bannerGO.transform.Find("MainCanvas/OffBadge/ValueText").GetComponent<Text>().text = (int)(((m_saleBannersList[0].origPrice) - (m_saleBannersList[0].finalPrice)) / (m_saleBannersList[0].origPrice) * 100) + "%";
 								m_saleBannersList[0].bannerGO.transform.Find("MainCanvas/OffBadge/OffText").GetComponent<Text>().text = "OFF";
 							}
 

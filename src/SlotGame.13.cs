@@ -252,9 +252,7 @@ public partial class SlotGame : MonoBehaviour
 			Transform twFollowBroadcast = m_currentEarnCandyPopup.transform.Find("Canvas/ContentPanel/ScrollArea/ScrollContainer/Twitter");
 			GameObject twFollowBroadCastGO = twFollowBroadcast.gameObject;
 			
-			// The Twitter button checks the same CanShowFBBanner condition as the Facebook button,
-			// so both always turn on and off together.
-			if(GameController.Instance.CanShowFBBanner())
+			if(GameController.Instance.CanShowTwitterBanner())
 			{
 				twFollowBroadCastGO.transform.FindChild("BGOff").gameObject.SetActive(false);
 				twFollowBroadCastGO.GetComponent<UnityEngine.UI.Button>().enabled = true;

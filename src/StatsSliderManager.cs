@@ -170,8 +170,8 @@ public class StatsSliderManager : MonoBehaviour
 
 			// Builds the item list from the enum's int values, so it relies on the declaration
 			// order of StatsSliderItems and on the values being contiguous.
-			for(int i = ((int)StatsSliderItems.TapMsg); 
-					i < ((int)StatsSliderItems.FreeCandyToday); i++)
+			for(int i = ((int)StatsSliderItems.SessRTPPer); 
+					i <= ((int)StatsSliderItems.FreeCandyToday); i++)
 			{
 				m_sliderItems.Add((StatsSliderItems)i);
 			}

@@ -139,12 +139,13 @@ public class ThemeSpecificHandler : MonoBehaviour {
 
 	void Start () 
 	{
-		// A Halloween window turns on the spider on any theme, not only Trick_Or_Treat.
+		// A Halloween window turns on the spider on any theme, not only Trick_Or_Treat, beside the
+		// machine's own features.
 		if((GameSaveManager.Instance.Theme == Theme.Trick_Or_Treat) || IsHalloweenPromoOn())
 		{
 			InitializeSpiderSystem();
 		}
-		else if(GameSaveManager.Instance.Theme == Theme.Oktoberfest)
+		if(GameSaveManager.Instance.Theme == Theme.Oktoberfest)
 		{
 			m_pretzelRewardCoinsArray = ConfigManager.Instance.GetPretzelRewardAmount();
 			m_pretzelPrefab = Resources.Load("ThemeSpecificPrefabs/pretzel") as GameObject;	
@@ -2001,9 +2002,8 @@ public class ThemeSpecificHandler : MonoBehaviour {
 		// A pot reward only shows when none is already visible.
 		if(GameSaveManager.Instance.Theme == Theme.St_Patricks && !m_isPotOfGoldRewardVisible)
 		{
-			// The index comes from Range(0, Length-1) with an int upper bound that is left out.
-			// The result is then multiplied by the tier.
-			m_potOfGoldCoinsReward = (m_PotOfGoldRewardCoinsArray[UnityEngine.Random.Range(0, m_PotOfGoldRewardCoinsArray.Length-1)])*
+			// The result is multiplied by the tier.
+			m_potOfGoldCoinsReward = (m_PotOfGoldRewardCoinsArray[UnityEngine.Random.Range(0, m_PotOfGoldRewardCoinsArray.Length)])*
 				LevelManager.Instance.GetCoinsRewardMultiplierByTier();
 			StartCoroutine("ShowPotOfGoldRewardCR");
 		}

@@ -512,6 +512,7 @@ public class TurkeySmashLogic : MonoBehaviour
 
     private void OnEndScreenStoreBtnClick()
     {
+        StopCoroutine("StartPlayAgainTimer");
         GameController.Instance.GameRefObject.SendMessage("SwitchMiniGameToCandyStore", MiniGameType.TurkeySmash);
     }
 

@@ -500,8 +500,7 @@ public class WitchMiniGame : MonoBehaviour
 
 		GiveMiniGameRewards();
 
-		// With nothing positive to pay out, the round closes at once and no replay is launched
-		// even when one was paid for.
+		// With nothing positive to pay out, the round closes at once, and a paid replay is launched.
 		if (m_totalCoinRewardToGive > 0 || m_inGameCandyEarned > 0)
 		{	
             StartCoroutine(AnimateRewardsInHUD(bPlayAgain));
@@ -509,6 +508,10 @@ public class WitchMiniGame : MonoBehaviour
 		else
 		{
 			ResetMiniGameAndStop();
+			if (bPlayAgain)
+			{
+				GameController.Instance.GameRefObject.GetComponent<SlotGame>().LaunchMiniGame(MiniGameType.TrickOrTreat, 3, false);
+			}
 		}
 	} 
 	

@@ -64,7 +64,7 @@ public class AdsAndRewardsTests
 		var run = new GameRun(Rewards);
 		File.WriteAllText(Path.Combine(run.DataDir, "playerprefs.json"), "{\"ints\":{\"SessionId\":5},\"floats\":{},\"strings\":{}}");
 		string output = run.Play(ToTheMachine + "wait 5;tap CollectButton;wait 1;tap CandyEarnButton;wait 2;tap RewardedVideo;wait 2;" +
-			"tap Facebook;wait 1;tap Facebook;wait 1;tap Twitter;wait 1;tap Twitter;wait 1;tap RateUs;wait 1;tap RateUs;wait 1;" +
+			"tap Twitter;wait 1;tap Twitter;wait 1;tap Facebook;wait 1;tap Facebook;wait 1;tap RateUs;wait 1;tap RateUs;wait 1;" +
 			"tap OfferWall;wait 2;tap InviteFriends;wait 2;screen", env: SyncTests.Online);
 		Assert.Contains("[Ads] Chartboost rewarded video completed: Default, reward 5", output);
 		Assert.Equal(1, Count(output, "OpenURL: fb://page/"));

@@ -61,6 +61,19 @@ public class MiniGames2Tests
 	}
 
 	[Fact]
+	public void Match2TempleReplayGivesBackWhatTheLossTook()
+	{
+		// seed 5: a match in round 1, then two misses in round 2 take the 4,000 wager; the paid replay gives
+		// it back and two more misses take it again
+		var run = new GameRun();
+		run.Play(OpenTemple + "tap Card1;wait 4;tap NextRoundBtn;wait 8;tap Card1;wait 4;tap Card2;wait 5;screen;"
+			+ "tap PlayAgainButton;wait 8;tap Card3;wait 4;tap Card4;wait 5;screen", "GameTest", 5);
+		Assert.Equal("Game Over!", run.ScreenText("m_endGameScreenTitleTextGO"));
+		Assert.Equal("70", run.ScreenText("HUD/m_txtTotalCandyGO"));
+		Assert.Equal("96,000", run.ScreenText("HUD/m_txtTotalCoinsGO"));
+	}
+
+	[Fact]
 	public void TurkeySmashPaysTheTurkeysSmashedWhenTheMinuteIsUp()
 	{
 		var run = new GameRun();

@@ -90,6 +90,15 @@ public class MiniGamesTests
 	}
 
 	[Fact]
+	public void APaidPlayAgainWithNothingWonStartsTheWitchGameAgain()
+	{
+		var run = new GameRun();
+		run.Play(Start + "tap m_miniGameHUDBtnGO;wait 2;tap TrickOrTreat/PaidGameArea/PlayBtn;wait 2;tap PlayBtn;wait 28;tap PlayAgainBtn;wait 5;screen");
+		Assert.Equal("0", run.ScreenText("HUD/m_txtTotalCandyGO"));
+		Assert.Equal("TRICK OR TREAT", run.ScreenText("WitchMiniGameGO(Clone)/m_startScreenGO/Title"));
+	}
+
+	[Fact]
 	public void TheUnlockUpgradeBoughtWithCandyGivesSevenTurnsAndRefusesWhatCandyCannotCover()
 	{
 		var run = new GameRun();

@@ -38,12 +38,12 @@ public class NotificationsTests
 		GameRun run = Returning();
 		run.Play(Start + "pause;quit");
 		Assert.Contains("[Push] notification 10 in", run.Output);
-		DaysPass(run, 16);
-		// the 15-day reminder (5th) carries 50,000 coins
-		run.Play("notification 5;" + Start + "screen;tap Theme2_Btn1;wait 3;screen");
+		DaysPass(run, 31);
+		// the 30-day reminder (8th) carries the 200K coins that its texts promise
+		run.Play("notification 8;" + Start + "screen;tap Theme2_Btn1;wait 3;screen");
 		Assert.Contains("LOYALTY REWARD", run.Output);
-		Assert.Contains("m_valueTxt: 50,000", run.Output);
-		Assert.Equal("55,000", run.ScreenText("m_txtTotalCoinsGO"));
+		Assert.Contains("m_valueTxt: 200,000", run.Output);
+		Assert.Equal("205,000", run.ScreenText("m_txtTotalCoinsGO"));
 	}
 
 	[Fact]

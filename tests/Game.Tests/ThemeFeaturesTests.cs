@@ -11,9 +11,10 @@ public class ThemeFeaturesTests
 {
 	const string Intro = "wait 3;tap m_LaterBtnGO;wait 5;tap m_skipBtn;wait 3;";
 
-	static GameRun OnTheme(int theme, int candy = -1, bool ballUnlocked = false)
+	static GameRun OnTheme(int theme, int candy = -1, bool ballUnlocked = false, DateTime? day = null)
 	{
 		GameRun run = new GameRun();
+		run.Now = day ?? run.Now;
 		run.Play("wait 3;tap m_LaterBtnGO;wait 3;quit");
 		string file = Path.Combine(run.DataDir, "playerprefs.json");
 		JsonNode prefs = JsonNode.Parse(File.ReadAllText(file));
@@ -100,12 +101,23 @@ public class ThemeFeaturesTests
 	}
 
 	[Fact]
+	public void InTheHalloweenWindowTheSpiderComesBesideTheMachinesOwnFeatures()
+	{
+		// Oriental Temple's lantern count is set up with its machine: without it the spin ends in a division by zero
+		GameRun run = OnTheme((int)Theme.Oriental_Temple, day: new DateTime(2026, 10, 20, 12, 0, 0));
+		string output = run.Play(Intro + "tap m_btnSpinGO;wait 5;screen");
+		Assert.Contains("SpiderSystem/Spider/Alive: SPIDER", output);
+		Assert.DoesNotContain("[Exception]", output);
+	}
+
+	[Fact]
 	public void PotOfGoldKeepsTheCollectedReward()
 	{
+		// seed 3 draws the last of the prizes, 100
 		GameRun run = OnTheme((int)Theme.St_Patricks);
-		run.Play(Intro + "tap m_btnSpinGO;wait 0.5;tap RewardGO;tap RewardGO;wait 5;tap InfoBtn;wait 0.5;screen");
-		Assert.Equal("10", run.ScreenText("PotOfGold/InfoPopup/AmountText"));
-		Assert.Equal(10, run.PrefInt("PotOfGoldCoins"));
+		run.Play(Intro + "tap m_btnSpinGO;wait 0.5;tap RewardGO;tap RewardGO;wait 5;tap InfoBtn;wait 0.5;screen", null, 3);
+		Assert.Equal("100", run.ScreenText("PotOfGold/InfoPopup/AmountText"));
+		Assert.Equal(100, run.PrefInt("PotOfGoldCoins"));
 	}
 
 	[Fact]
