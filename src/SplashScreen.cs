@@ -111,7 +111,10 @@ public class SplashScreen : MonoBehaviour
 		m_LoadingStatusTextGO.GetComponent<TextMesh>().text = "Loading Game ...";
 
 		if(null != SessionMManager.Instance)
+		{
+			SessionMManager.Instance.CheckAndEnableSessionM();
 			SessionMManager.Instance.LogAction("visit");
+		}
 
 		yield return new WaitForSeconds(0.3f);
 		//unsubscribe to GP Login Completion event before loading new scene

@@ -97,6 +97,7 @@ public static partial class Scenes
 		SessionMManager sessionM = Add<SessionMManager>("SessionMManager", managers);
 		sessionM.gameObject.AddComponent<SessionMListenerSlots>();
 		sessionM.m_SessionMGO = Go("m_SessionMGO", sessionM.gameObject, false);
+		sessionM.m_SessionMGO.AddComponent<SessionM>();
 		Add<StatsSliderManager>("StatsSliderManager", managers);
 		Add<ShareGame>("ShareGame", managers);
 		ChartBoostManager chartBoost = Add<ChartBoostManager>("ChartBoostManager", managers);

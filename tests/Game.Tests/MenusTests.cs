@@ -65,6 +65,25 @@ public class MenusTests
 	}
 
 	[Fact]
+	public void LoyaltyRewardsComePastTheConfiguredSpinsOpenThePortalAndStayOffOnceTurnedOff()
+	{
+		var run = new GameRun("{\"sessm\": {\"on\": true, \"delay\": true, \"sess\": 99, \"days\": 99, \"spins\": 2}}");
+		run.Play(FirstStart + Spins(3) + "tap m_sessionMBtn;wait 1");
+		Assert.DoesNotContain("SESSIONM TURNED ON", run.Output);
+		Assert.DoesNotContain("[SessionM] portal shown", run.Output);
+
+		run.Play(Start + "tap m_sessionMBtn;wait 1;tap m_btnMenuGO;wait 1;tap m_settingsBtn;wait 1;tap SessionMBtn;wait 1");
+		Assert.Contains("[SessionM] action visit x1", run.Output);
+		Assert.Contains("AVAILABLE & VALID USER. SHOW BUTTONS", run.Output);
+		Assert.Contains("[SessionM] portal shown", run.Output);
+		Assert.Equal(0, run.PrefInt("SESSIONM_SETTINGS_USEROFF"));
+
+		run.Play(Start + "tap m_sessionMBtn;wait 1");
+		Assert.Contains("SessionM Settings OFF.", run.Output);
+		Assert.DoesNotContain("[SessionM] portal shown", run.Output);
+	}
+
+	[Fact]
 	public void HelpSupportOpensTheMailWithThePlayersDetails()
 	{
 		var run = new GameRun();
