@@ -43,8 +43,9 @@ public static partial class Scenes
 		for (int i = 0; i < 2; i++)
 			promo.m_machineUnlockRemindBannersGOList.Add(PromoPlaneBanner("MachineUnlockRemind" + i, banners, pm, "ShowLobby", "MachineInfoUnlockRemind"));
 
-		// Earn-candy badge (slides in from the left)
-		promo.m_bee7OwnPromoGO = SlotBtn("m_bee7OwnPromoGO", pm, "EARN FREE CANDY", pm, "OnEarnCandyBtnClick").gameObject;
+		// Earn-candy badge (slides in from the left; tap it, or its "CloseBtn")
+		promo.m_bee7OwnPromoGO = SlotBtn("m_bee7OwnPromoGO", pm, "EARN FREE CANDY", slot.gameObject, "OnEarnCandyPromoClick", "invite-girlpromo").gameObject;
+		SlotBtn("CloseBtn", promo.m_bee7OwnPromoGO, "X", slot.gameObject, "OnEarnCandyPromoCloseBtnClicked");
 		promo.m_bee7OwnPromoGO.SetActive(false);
 
 		// New-user combo: the badge (tap "NewUserOfferBadge") and the offer popup (tap "BuyComboBtn")

@@ -8,6 +8,8 @@ public class PromosTests
 	// The same, with a remote-image banner first
 	const string RemoteConfig = @"{""sale2"": {""on"": true, ""start"": ""01-01-20 00:00"", ""end"": ""31-12-35 23:59"", ""sales"": [{""start"": ""01-01-20 00:00"", ""end"": ""31-12-35 23:59"", ""type"": ""CoinExtra"", ""theme"": ""RemoteUrl"", ""viponly"": false, ""showDirect"": false, ""storeIndex"": [], ""metaData"": """", ""oQty"": 0, ""fQty"": 0, ""oPrc"": 0, ""fPrc"": 0, ""saleMx"": 1, ""expSecs"": 3600, ""target"": ""CoinStore"", ""itemId"": ""CoinPack2"", ""url"": ""example.invalid/sale/banner.png""}, {""start"": ""01-01-20 00:00"", ""end"": ""31-12-35 23:59"", ""type"": ""CoinExtra"", ""theme"": ""LimitedTime1"", ""viponly"": false, ""showDirect"": true, ""storeIndex"": [], ""metaData"": """", ""oQty"": 250000, ""fQty"": 500000, ""oPrc"": 2, ""fPrc"": 2, ""saleMx"": 2, ""expSecs"": 3600, ""target"": ""CoinStore"", ""itemId"": ""CoinPack2"", ""url"": """", ""iapLimit"": [{""min"": 0, ""max"": 100, ""type"": ""AllTime""}]}, {""start"": ""01-01-20 00:00"", ""end"": ""01-01-21 00:00"", ""type"": ""CandyExtra"", ""theme"": ""CandySale"", ""viponly"": false, ""showDirect"": true, ""storeIndex"": [], ""metaData"": """", ""oQty"": 100, ""fQty"": 300, ""oPrc"": 1, ""fPrc"": 1, ""saleMx"": 3, ""expSecs"": 3600, ""target"": ""CandyStore"", ""itemId"": ""CandyPack1"", ""url"": """"}, {""start"": ""01-01-20 00:00"", ""end"": ""31-12-35 23:59"", ""type"": ""CandyExtra"", ""theme"": ""MegaSaleX"", ""viponly"": false, ""showDirect"": false, ""storeIndex"": [], ""metaData"": """", ""oQty"": 100, ""fQty"": 300, ""oPrc"": 1, ""fPrc"": 1, ""saleMx"": 3, ""expSecs"": 3600, ""target"": ""CandyStore"", ""itemId"": ""CandyPack1"", ""url"": """", ""iapLimit"": [{""min"": 5, ""max"": 100, ""type"": ""AllTime""}]}], ""storecombo"": {""type"": ""StoreCombo_Sale"", ""start"": ""01-01-20 00:00"", ""end"": ""31-12-35 23:59"", ""viponly"": false}, ""combo"": {""sale"": true, ""start"": ""01-01-20 00:00"", ""end"": ""31-12-35 23:59"", ""viponly"": false, ""showDirect"": true, ""oPrc"": 14.99, ""fPrc"": 9.99, ""itemId"": ""StoreCombo_Sale"", ""qtyCoins"": 1000000, ""qtyCandy"": 1000}}}";
 	const string SixthSession = "{\"ints\":{\"SessionId\":5},\"floats\":{},\"strings\":{}}";
+	// From the debug panel: saves the spin count typed first, loads the game and spins once
+	const string To = "wait 1;type 4 50000;tap Save;wait 0.5;tap LoadGame;wait 6;tap m_collectBtn;wait 2;tap m_btnSpinGO;wait 5;";
 
 	[Fact]
 	public void LiveSaleShowsItsBannerAndOpensTheStoreWithItsMultiplier()
@@ -39,7 +41,6 @@ public class PromosTests
 	[Fact]
 	public void TheTwentiethSpinBringsTheComboBadgeAndTheThirtyThirdTheEarnCandyBadge()
 	{
-		const string To = "wait 1;type 4 50000;tap Save;wait 0.5;tap LoadGame;wait 6;tap m_collectBtn;wait 2;tap m_btnSpinGO;wait 5;";
 		var combo = new GameRun();
 		combo.Play("type 2 19;" + To + "tap NewUserOfferBadge;wait 1;screen;tap BuyComboBtn;wait 2", "GameTest");
 		Assert.Equal("NEW PLAYER COMBO", combo.ScreenText("m_newUserCombo1PopupGO/Title"));
@@ -47,7 +48,21 @@ public class PromosTests
 
 		var candy = new GameRun();
 		candy.Play("type 2 32;" + To + "tap m_bee7OwnPromoGO;wait 2", "GameTest");
-		Assert.Contains("[Ads] Fyber offer wall shown: Candy", candy.Output);
+		Assert.Contains("Earn Candy Popup {Placement=invite-girlpromo}", candy.Output);
+	}
+
+	[Fact]
+	public void TheEarnCandyBadgeLeavesOnceTappedOrClosed()
+	{
+		var tapped = new GameRun();
+		tapped.Play("type 2 32;" + To + "screen;tap m_bee7OwnPromoGO;wait 2;tap CloseButton;wait 1;tap m_btnSpinGO;wait 5;screen", "GameTest");
+		Assert.Single(System.Text.RegularExpressions.Regex.Matches(tapped.Output, "m_bee7OwnPromoGO/Label"));
+
+		var closed = new GameRun();
+		closed.Play("type 2 32;" + To + "tap m_bee7OwnPromoGO/CloseBtn;wait 1;tap m_btnSpinGO;wait 5;screen", "GameTest");
+		Assert.Contains("Earn Candy Girl Promo Closed", closed.Output);
+		Assert.DoesNotContain("m_bee7OwnPromoGO/Label", closed.Output);
+		Assert.DoesNotContain("EarnCandyPopup", closed.Output);
 	}
 
 	[Fact]
