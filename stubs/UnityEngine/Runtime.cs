@@ -31,7 +31,12 @@ namespace UnityEngine
 		public static void LoadLevelAdditive(string name) { Engine.s_loads.Add(new KeyValuePair<string, bool>(name, true)); }
 		public static void OpenURL(string url) { Console.WriteLine("OpenURL: " + url); }
 		public static void Quit() { Engine.s_quitRequested = true; }
-		public static void CaptureScreenshot(string filename) { Console.WriteLine("CaptureScreenshot: " + filename); }
+		/// <summary>As on Android: a relative name is written under persistentDataPath; a blank PNG, nothing is rendered.</summary>
+		public static void CaptureScreenshot(string filename)
+		{
+			Console.WriteLine("CaptureScreenshot: " + filename);
+			File.WriteAllBytes(Path.Combine(persistentDataPath, filename), new Texture2D(1, 1).EncodeToPNG());
+		}
 	}
 
 	public enum RuntimePlatform { OSXEditor, WindowsEditor, IPhonePlayer, Android }

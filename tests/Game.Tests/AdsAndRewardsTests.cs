@@ -128,6 +128,17 @@ public class AdsAndRewardsTests
 	}
 
 	[Fact]
+	public void SharingAJackpotSendsItsScreenshotWithTheLink()
+	{
+		// The debug panel forces a jackpot of 62,500
+		var run = new GameRun();
+		run.Play("wait 1;type 4 50000;tap 12;tap Save;wait 0.5;tap LoadGame;wait 6;tap m_collectBtn;wait 2;tap m_btnSpinGO;wait 12;tap m_shareRemainderGO/ShareBtn;wait 2", "GameTest");
+		Assert.Contains("image=" + Path.Combine(run.DataDir, "Screenshot.png"), run.Output);
+		Assert.Contains("[Branch] link http://localhost/branch/1 (Share-Slider-Jackpot, share-dialog)", run.Output);
+		Assert.Contains("%2462%2C500%20JACKPOT", run.Output);
+	}
+
+	[Fact]
 	public void AReferralRewardIsCreditedOnce()
 	{
 		var run = new GameRun();
