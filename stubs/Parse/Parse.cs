@@ -292,7 +292,8 @@ namespace Parse
 		internal static void Save(ParseObject obj, HashSet<ParseObject> visiting)
 		{
 			if (!visiting.Add(obj)) return;
-			// Objects held in fields are saved first, so the pointers written below have ids.
+			// Objects held in fields are saved first, fetched or not, so the pointers written below have ids
+			// and their changes reach the store; one with no changes is left as it is.
 			foreach (object v in obj.Values) SaveChildren(v, visiting);
 			if (!obj.IsNew && !obj.IsDirty) return;
 
@@ -311,7 +312,7 @@ namespace Parse
 
 		static void SaveChildren(object v, HashSet<ParseObject> visiting)
 		{
-			if (v is ParseObject) { if (((ParseObject)v).IsDataAvailable) Save((ParseObject)v, visiting); }
+			if (v is ParseObject) Save((ParseObject)v, visiting);
 			else if (v is IDictionary) { foreach (object c in ((IDictionary)v).Values) SaveChildren(c, visiting); }
 			else if (v is IEnumerable && !(v is string)) { foreach (object c in (IEnumerable)v) SaveChildren(c, visiting); }
 		}

@@ -146,6 +146,21 @@ public class SyncTests
 	}
 
 	[Fact]
+	public void ALaterSessionsStatsReachTheServerAndASecondDeviceKeepsThem()
+	{
+		var first = new GameRun(Config);
+		first.Play(SignIn + "wait 5;tap m_collectBtn;wait 2", env: Online);
+		WritePrefs(first, "PlayerData_UploadTime", first.Now.AddHours(-2).ToString());
+		first.Play("wait 8;" + string.Concat(Enumerable.Repeat("tap m_btnSpinGO;wait 5;", 5)), env: Online);
+		Assert.Contains("Data saved to server successfully!", first.Output);
+
+		var second = new GameRun(Config) { ParseDir = first.ParseDir };
+		second.Play(SignIn + "tap ServerBtn;wait 5;tap m_statsBtn;wait 1;screen", env: Online);
+		Assert.Equal("5", second.ScreenText("m_statsPopupGO/spinsTotalValue"));
+		Assert.Equal(5, (int)Player(first)["totalSpins"]);
+	}
+
+	[Fact]
 	public void ServerRewardsShowThePopupAndAreCreditedOnce()
 	{
 		var run = new GameRun(Config);
