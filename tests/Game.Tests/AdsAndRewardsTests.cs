@@ -1,7 +1,6 @@
 // Job [N]: ads, rewarded videos, earning candy, free coins, the HUD bonus and sharing, from the program's start.
 using System;
 using System.IO;
-using System.Text;
 using Xunit;
 
 public class AdsAndRewardsTests
