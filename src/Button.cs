@@ -292,7 +292,7 @@ public class Button : MonoBehaviour
 		}
 		
 		if (null != m_btnText) {
-			m_btnText.color = btnColor;
+			m_btnText.color = disable ? btnColor : m_btnTextColor;
 		}
 		
 		if (null != m_disOverlay) {
