@@ -56,8 +56,8 @@ public class ChartBoostManager : MonoBehaviour
 	public void MoreGamesClosedEvent()
 	{
 		ObsatixLogger.Log ("before Event execute");
-		// Throws if no one has subscribed to OnMoreGamesClosed.
-		OnMoreGamesClosed ();
+		// Raised only when someone has subscribed to OnMoreGamesClosed.
+		if (null != OnMoreGamesClosed) OnMoreGamesClosed ();
 		ObsatixLogger.Log ("after Event execute");
 	}
 
@@ -92,7 +92,7 @@ public class ChartBoostManager : MonoBehaviour
 
 	public void RewardVideoCacheComplete(CBLocation location)
 	{
-		OnRewardVideoCached (location);
+		if (null != OnRewardVideoCached) OnRewardVideoCached (location);
 	}
 
 	public void RewardVideoFinishedEvent(CBLocation location, int reward)
@@ -105,7 +105,7 @@ public class ChartBoostManager : MonoBehaviour
 		{
 			GameStatsManager.Instance.UpdateCandyEarned(reward);
 		}
-		OnRewardVideoFinished (location,reward);
+		if (null != OnRewardVideoFinished) OnRewardVideoFinished (location,reward);
 		if(null != AudioManager.Instance)
 		{
 			AudioManager.Instance.ResumeMusic ();
