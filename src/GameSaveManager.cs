@@ -111,7 +111,7 @@ public class GameSaveManager : MonoBehaviour
 			string currVersion = PlayerPrefs.GetString(VERSION_NUMBER);
 			if (String.Compare(currVersion, D88Utils.GetCurrentGameVersion(), StringComparison.InvariantCultureIgnoreCase) != 0) 
 			{
-				if (String.Compare(currVersion, D88Utils.GetCurrentWhatsNewVersion(), StringComparison.InvariantCultureIgnoreCase) == -1)
+				if (CompareVersions(currVersion, D88Utils.GetCurrentWhatsNewVersion()) < 0)
 				{
 					GameController.Instance.m_bIsNewVersion = true;
 				}
@@ -127,12 +127,12 @@ public class GameSaveManager : MonoBehaviour
 						DailyBonus.reportInstallBonus();
 					}
 				}
-				if (String.Compare(currVersion, "1.4.3", StringComparison.InvariantCultureIgnoreCase) == -1)
+				if (CompareVersions(currVersion, "1.4.3") < 0)
 				{
 					ObsatixLogger.Log("GameSaveManager::Init() - Migrating Booster Store DATA from pre 1.4.3 to new format");
 					BoosterManager.ConvertAndroidBoosterDataToCommonFormat();
 				}
-				if (String.Compare(currVersion, "1.4.4", StringComparison.InvariantCultureIgnoreCase) == -1)
+				if (CompareVersions(currVersion, "1.4.4") < 0)
 				{
 					ObsatixLogger.Log("GameSaveManager::Init() - Migrating DailyBonus PLAYERPREF Key Names from pre 1.4.4 to new names");
 					DailyBonus.MigrateDailyBonusPrefKeys();
@@ -143,6 +143,22 @@ public class GameSaveManager : MonoBehaviour
 		{
 			PlayerPrefs.SetString(VERSION_NUMBER, D88Utils.GetCurrentGameVersion());
 		}
+	}
+
+	private static int CompareVersions(string a, string b)
+	{
+		string[] pa = a.Split('.');
+		string[] pb = b.Split('.');
+		int n = Math.Max(pa.Length, pb.Length);
+		for (int i = 0; i < n; i++)
+		{
+			int va = 0;
+			int vb = 0;
+			if (i < pa.Length) int.TryParse(pa[i], out va);
+			if (i < pb.Length) int.TryParse(pb[i], out vb);
+			if (va != vb) return va < vb ? -1 : 1;
+		}
+		return 0;
 	}
 
     private void SaveCoins()
