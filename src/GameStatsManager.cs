@@ -204,7 +204,7 @@ public class GameStatsManager : MonoBehaviour
         }
         if (m_newDayStarted)
         {
-            if ((int)m_currentDate.Subtract(m_lastOpenedDate).TotalDays == 1)
+            if ((int)m_currentDate.Date.Subtract(m_lastOpenedDate.Date).TotalDays == 1)
             {
                 m_statsRecords[YESTERDAY_STATS].CopyRecordValuesFrom(m_statsRecords[TODAY_STATS]);
             }
@@ -1269,14 +1269,14 @@ public class GameStatsManager : MonoBehaviour
         if (pauseStatus)
         {
             ObsatixLogger.Log("GameStats ::  Application Pause Called ");
-            if (null != GameController.Instance && !GameController.Instance.IsApplicationQuit)
-            {
-                PlayerPrefs.Save();
-            }
             PlayerPrefs.SetString(LAST_PLAYED_DATE, DateTime.Now.ToString());
 
             int sessionStartTime = PlayerPrefs.GetInt(CUR_SESSION_START_TIME);
             PlayerPrefs.SetInt(CUR_SESSION_LEN, Mathf.RoundToInt(Time.time - sessionStartTime));
+            if (null != GameController.Instance && !GameController.Instance.IsApplicationQuit)
+            {
+                PlayerPrefs.Save();
+            }
         }
         else
         {
@@ -1418,7 +1418,11 @@ public class GameStatsManager : MonoBehaviour
         set
         {
             PlayerPrefs.SetString(STATS_DATA, value);
-            Init();
+            m_newDayStarted = false;
+            CheckLastSavedDate();
+            m_statsRecords = new Dictionary<string, StatsRecord>();
+            ReadStatsData();
+            UpdateSessionStats(false);
         }
     }
     

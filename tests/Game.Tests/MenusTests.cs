@@ -23,15 +23,19 @@ public class MenusTests
 	public void StatsShowTheSessionAndAllTimeSpinsKeptAcrossStarts()
 	{
 		var run = new GameRun();
+		run.Now = GameRun.Day.Date.AddHours(23);
 		run.Play(FirstStart + Spins(3) + "tap m_statsBtn;wait 1;screen");
 		Assert.Equal("3", run.ScreenText("m_statsPopupGO/spinsSessionValue"));
 		Assert.Equal("Longest Losing Streak", run.ScreenText("m_statsPopupGO/miscStatFiveLabel"));
 
-		run.Play(Start + Spins(2) + "tap m_statsBtn;wait 1;screen;tap m_closeStatsPopupBtn;wait 1;screen");
+		// the next morning, yesterday holds the 3 spins of last night
+		run.Now = GameRun.Day.Date.AddHours(32);
+		run.Play(Start + "wait 3;tap Jar2;wait 8;tap m_collectButton;wait 3;" + Spins(2) + "tap m_statsBtn;wait 1;screen;tap m_closeStatsPopupBtn;wait 1;screen");
 		Assert.Equal("2", run.ScreenText("m_statsPopupGO/spinsSessionValue"));
 		Assert.Equal("5", run.ScreenText("m_statsPopupGO/spinsTotalValue"));
 		Assert.Equal(1, Count(run.Output, "m_statsPopupGO/spinsTotalValue"));
 		Assert.Contains("AllTime;5;", run.Prefs()["Stats_StatsData"]);
+		Assert.Contains("Yesterday;3;", run.Prefs()["Stats_StatsData"]);
 	}
 
 	[Fact]
