@@ -502,13 +502,13 @@ public class GenericPopup : MonoBehaviour
 	/// </summary>
 	public void SetPopupLayer(string layer)
 	{
-		SpriteRenderer[] spriteRenderers = gameObject.GetComponentsInChildren<SpriteRenderer>();
+		SpriteRenderer[] spriteRenderers = gameObject.GetComponentsInChildren<SpriteRenderer>(true);
 		for(int index = 0; index < spriteRenderers.Length; ++index)
 		{
 			spriteRenderers[index].sortingLayerName = layer;
 		}
 
-		CustomSortingLayer[] customLayerItems = gameObject.GetComponentsInChildren<CustomSortingLayer>();
+		CustomSortingLayer[] customLayerItems = gameObject.GetComponentsInChildren<CustomSortingLayer>(true);
 		for(int index = 0; index < customLayerItems.Length; ++index)
 		{
 			customLayerItems[index].SortingLayerName = layer;
