@@ -142,6 +142,11 @@ public class LanternBehaviour : MonoBehaviour
         Destroy(lanternGo);
     }
 
+    void OnDestroy()
+    {
+        m_createdLanternsList.Remove(gameObject);
+    }
+
     IEnumerator PlayLanternsAnimAndShowReward(GameObject winningLanternGO, DailyBonus.Reward rewardToGive) 
     {
         // Every lantern stops together: colliders off so no second tap can start another reward,
