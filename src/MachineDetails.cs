@@ -69,7 +69,7 @@ public class MachineDetails
 	string [] m_dateFormats = { "dd-MM", "dd/MM" };
 
 	/// <summary>
-	/// Parses "dd-MM" or "dd/MM" with the current culture. No year is given, so the current year is
+	/// Parses "dd-MM" or "dd/MM" with the invariant culture. No year is given, so the current year is
 	/// used: "25/12" becomes 25 December of this year. Any other text, including null, returns
 	/// DateTime.MaxValue, so an unparsable date compares as never reached.
 	/// </summary>
@@ -77,7 +77,7 @@ public class MachineDetails
 	{
 		DateTime time;
 
-		if(DateTime.TryParseExact(timeString, m_dateFormats, null, System.Globalization.DateTimeStyles.None, out time))
+		if(DateTime.TryParseExact(timeString, m_dateFormats, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out time))
 			return time;
 		else
 			return DateTime.MaxValue;
