@@ -136,7 +136,7 @@ public class NewYearJackpotLogic : MonoBehaviour
 		// of the current year. Both bounds are built at midnight, so Jan 7 itself counts only at
 		// exactly 00:00.
 		if( DateTime.Now <= this.m_featureEndTime && DateTime.Now >= new DateTime( this.m_featureEndTime.Year, 1, 1 ) ||
-		    ( DateTime.Now >= this.m_featureStartTime && DateTime.Now <= new DateTime( this.m_featureStartTime.Year, 12, 31 ) ) )
+		    ( DateTime.Now >= this.m_featureStartTime && DateTime.Now.Date <= new DateTime( this.m_featureStartTime.Year, 12, 31 ) ) )
 		{
 			if( false == IsFeaturePaidOut )
 			{
@@ -160,12 +160,13 @@ public class NewYearJackpotLogic : MonoBehaviour
 		else
 		{
 			// Outside the window, the unlocked and paid-out flags are cleared so the next season
-			// starts locked. The collected amount key is left as it is.
+			// starts locked. The collected amount key is cleared as well.
 			if( PlayerPrefs.HasKey( NYJKPT_UNLOCKED ) )
 			{
 				PlayerPrefs.DeleteKey( NYJKPT_UNLOCKED );
 				PlayerPrefs.DeleteKey( NYJKPT_PAIDOUT );
 			}
+			PlayerPrefs.DeleteKey( NYJKPT_AMOUNT_COLLECTED );
 			m_ballGO.SetActive( false );
 			Destroy( this.gameObject );
 		}
@@ -177,7 +178,7 @@ public class NewYearJackpotLogic : MonoBehaviour
 		DateTime endTime = this.m_featureEndTime;
 		DateTime startTime = this.m_featureStartTime;
 		
-		if( DateTime.Now >= m_featureStartTime && DateTime.Now <= new DateTime( m_featureStartTime.Year, 12, 31 ) )
+		if( DateTime.Now >= m_featureStartTime && DateTime.Now.Date <= new DateTime( m_featureStartTime.Year, 12, 31 ) )
 		{
 			// In December the end date is still in January of this year, so it is moved to next
 			// January. Without this, the loop below would exit at once.
@@ -485,6 +486,8 @@ public class NewYearJackpotLogic : MonoBehaviour
 	// Method OnFinalPayoutCollectTap
 	private void OnFinalPayoutCollectTap( )
 	{
+		if( IsFeaturePaidOut )
+			return;
 		// The paid-out flag is set before coins are credited. The CheckAndInitiate call after the
 		// reward animation then finds it and destroys this object.
 		IsFeaturePaidOut = true;

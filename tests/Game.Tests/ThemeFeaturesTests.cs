@@ -164,6 +164,11 @@ public class ThemeFeaturesTests
 		run.Play(Intro + Spins(30) + "tap m_ballGO;wait 0.5;screen");
 		Assert.Equal("13,000", run.ScreenText("m_mainPopupCounterTextGO"));
 		Assert.Equal(13000, run.PrefInt("NYJkpt_Collected_Amount"));
+		// the season runs through the whole of Dec 31
+		run.Now = new DateTime(2026, 12, 31, 18, 0, 0);
+		run.Play(Intro + "screen");
+		Assert.NotNull(run.ScreenText("m_ballTimerTextGO"));
+		Assert.Equal(1, run.PrefInt("NYJkpt_Unlocked"));
 	}
 
 	[Fact]
@@ -211,7 +216,7 @@ public class ThemeFeaturesTests
 		GameRun run = OnTheme((int)Theme.Fun_Fair, -1, true);
 		LobbyTests.SetPrefs(run, "NYJkpt_Collected_Amount", 10000);
 		run.Now = new DateTime(2027, 1, 3, 12, 0, 0);
-		string output = run.Play(Forced(12) + "tap m_btnSpinGO;wait 10;screen;tap m_finalPayoutScreenGO/CollectBtn;wait 5;screen", "GameTest");
+		string output = run.Play(Forced(12) + "tap m_btnSpinGO;wait 10;screen;tap m_finalPayoutScreenGO/CollectBtn;tap m_finalPayoutScreenGO/CollectBtn;wait 5;screen", "GameTest");
 		// the pool, 5% of the 62,500 jackpot, 1,000 for the new session and 5,000 for the jackpot's level-up
 		int payout = output.IndexOf("m_finalPayoutScreenGO/Winning/Value: ");
 		Assert.Equal(19125, Amount(output, payout, "m_finalPayoutScreenGO/Winning/Value: "));
