@@ -267,7 +267,7 @@ public class NotificationManager : MonoBehaviour
 			if (GameSaveManager.Instance.TotalCoins >= GameController.Instance.m_lastBetValue)
 			 	return;
 			
-			if(null != GameStatsManager.Instance)
+			if(null != GameStatsManager.Instance && null != ConfigManager.Instance)
 			{
 				int timeInSeconds = GameStatsManager.Instance.GetSecondsLeftForFreeCoins();
 				// Clamps the delay. For example, 60 s left becomes 180 s, and anything above the
@@ -279,8 +279,7 @@ public class NotificationManager : MonoBehaviour
 					timeInSeconds = m_notifOutOfCoins;
 				}
 				
-				// Reads ConfigManager.Instance and LevelManager.Instance without null checks,
-				// unlike the guards above.
+				// Reads LevelManager.Instance without a null check, unlike the guards above.
 				string strCoins = string.Format("Your {0} Free Coins are Ready! Play Now!", D88Utils.GetFormattedCurrency((long)(ConfigManager.Instance.FreeCoins * LevelManager.Instance.GetCoinsRewardMultiplierByTier())));
 				
 				JSONClass userdata = new JSONClass ();
@@ -957,7 +956,7 @@ public class NotificationManager : MonoBehaviour
                     if(statsDay._winnings > 0 && (oneHourEarnings < statsDay._winnings))
                     {
                         string notifMessage = string.Empty;
-                        notifMessage = string.Format ("You're {0} short of your best daily winnings. Play now to beat that!", D88Utils.GetFormattedCurrency(highestDailyWinnigs));
+                        notifMessage = string.Format ("You're {0} short of your best daily winnings. Play now to beat that!", D88Utils.GetFormattedCurrency(highestDailyWinnigs - statsDay._winnings));
 						// Fires one hour from now, with the start of the hour window adjusted
 						// first.
 						DateTime time = GetAdjustedNotificationTime(m_notifCompToday, false);
