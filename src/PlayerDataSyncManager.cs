@@ -955,17 +955,24 @@ public class PlayerDataSyncManager : MonoBehaviour
         ObsatixLogger.Log("PlayerDataSyncManager::SaveDataToServer - GOING TO SAVE DATA to PARSE SERVER!");
         m_bIsSaveInProgress = true;
         m_parsePlayerObject[PPK_SECONDARY_OBJECT_ID] = m_parsePlayerSecondaryData;
-        m_parsePlayerObject.SaveAsync().ContinueWith(saveSecondaryData =>
-        {
-            if (!(saveSecondaryData.IsFaulted))
-            {
-                ObsatixLogger.Log("PlayerDataSyncManager::SaveDataToServer - Data saved to server successfully!");
-                PlayerPrefs.SetString(PK_LAST_LOGIN_USER_OBJECT_ID, m_parsePlayerObject.ObjectId);
-                PlayerPrefs.SetString(PK_LAST_UPLOAD_TIME, DateTime.Now.ToString());
-            }
+        StartCoroutine(FinishSaveDataToServer(m_parsePlayerObject.SaveAsync()));
+    }
 
-            m_bIsSaveInProgress = false;
-        });
+    private IEnumerator FinishSaveDataToServer(System.Threading.Tasks.Task saveSecondaryData)
+    {
+        while (!saveSecondaryData.IsCompleted)
+        {
+            yield return null;
+        }
+
+        if (!(saveSecondaryData.IsFaulted))
+        {
+            ObsatixLogger.Log("PlayerDataSyncManager::SaveDataToServer - Data saved to server successfully!");
+            PlayerPrefs.SetString(PK_LAST_LOGIN_USER_OBJECT_ID, m_parsePlayerObject.ObjectId);
+            PlayerPrefs.SetString(PK_LAST_UPLOAD_TIME, DateTime.Now.ToString());
+        }
+
+        m_bIsSaveInProgress = false;
     }
     #endregion
 
