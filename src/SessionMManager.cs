@@ -392,7 +392,10 @@ public class SessionMManager : MonoBehaviour
 
 	public void NotifyActivityDismissed() 
 	{
-		OnActivityDismissed();	
+		if (OnActivityDismissed != null)
+		{
+			OnActivityDismissed();
+		}
 	}
 	
 	internal void NotifyUnclaimedAchievementDataUpdated(IAchievementData achievementData)
@@ -409,7 +412,10 @@ public class SessionMManager : MonoBehaviour
 	{
 		if( null != GameController.Instance && null != GameController.Instance.GameRefObject)
 		{
-			OnNotifyUnclaimedAchDataUpdated(achievementData);
+			if (OnNotifyUnclaimedAchDataUpdated != null)
+			{
+				OnNotifyUnclaimedAchDataUpdated(achievementData);
+			}
 		}		
 		yield return null;
 	}
