@@ -393,6 +393,7 @@ public partial class SlotGame : MonoBehaviour
     {
         if (GameStatsManager.Instance.GetSecondsLeftForFreeCoins() > 0)
         {
+            return;
         }
 
         // The reward is the configured base scaled by the tier multiplier, e.g. a base of 500 with
