@@ -956,6 +956,7 @@ public class SpinnerGameLogic : MonoBehaviour {
 			}
 			yield return null;
 		}
+		Obj.transform.localScale = new Vector3(OriginalScale,OriginalScale,OriginalScale);
 		yield break;
 	}
 
