@@ -181,7 +181,7 @@ public class Toast : MonoBehaviour
 			GameObject toastGO = (GameObject) Instantiate(currentToast.toastPrefab, currentToast.toastPrefab.transform.position, Quaternion.identity);
 			AnimateCustomToastGO(toastGO);
 			if (currentToast.sfxFile != AudioManager.SfxFile.None) {
-				AudioManager.Instance.PlaySfx(AudioManager.SfxFile.Applause_WithPopup, true);
+				AudioManager.Instance.PlaySfx(currentToast.sfxFile, true);
 			}
 			while(timerSecs < currentToast.duration)
 			{
