@@ -1,4 +1,4 @@
-// Job [N]: ads, rewarded videos, earning candy, free coins, the HUD bonus and sharing, from the program's start.
+// Ads, rewarded videos, earning candy, free coins, the HUD bonus and sharing, from the program's start.
 using System;
 using System.IO;
 using Xunit;

@@ -1,4 +1,4 @@
-// The daily bonus (issue [J]) from the program's start, with the last bonus date written into the prefs.
+// The daily bonus from the program's start, with the last bonus date written into the prefs.
 using System;
 using System.IO;
 using Xunit;

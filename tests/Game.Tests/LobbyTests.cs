@@ -1,4 +1,4 @@
-// Job [G]: the lobby: each machine's bet, payout, price and lock; buying a machine with candy and
+// The lobby: each machine's bet, payout, price and lock; buying a machine with candy and
 // switching to it; the time-free window from the config and its expiry; the lock states across starts.
 using System;
 using System.IO;

@@ -1,4 +1,4 @@
-// Job [L]: stats, settings, help, tutorial, levels and XP, achievements, leaderboards, profile,
+// Stats, settings, help, tutorial, levels and XP, achievements, leaderboards, profile,
 // reached from the slot game's HUD and menu.
 using System.Linq;
 using System.Text.RegularExpressions;

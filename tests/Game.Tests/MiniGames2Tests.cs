@@ -1,4 +1,4 @@
-// Job [H], second half: Candy Hunt, Match 2 Temple and Turkey Smash, opened from the HUD mini game list,
+// Candy Hunt, Match 2 Temple and Turkey Smash, opened from the HUD mini game list,
 // played with taps to their reward, which SlotGame.OnMiniGameReward credits to the HUD balance.
 using System;
 using System.IO;

@@ -1,4 +1,4 @@
-// Job [H]: the mini games (Carnival Spinner, Scratchers, Trick or Treat), opened from a bonus on the
+// The mini games (Carnival Spinner, Scratchers, Trick or Treat), opened from a bonus on the
 // reels or from the HUD's mini game list, played with taps and paid out through SlotGame.OnMiniGameReward.
 using System;
 using System.Globalization;

@@ -1,4 +1,4 @@
-// Notifications (issue [M]) from the program's start: reminders scheduled on pause or quit, kept by the
+// Notifications from the program's start: reminders scheduled on pause or quit, kept by the
 // push stand-in in the data folder's notifications.json, and opened from the tray with `notification N`.
 using System;
 using System.IO;

@@ -1,4 +1,4 @@
-// Jobs [Q]: rate us, quit, What's New, the clock check, and the debug scenes (GameTest, Loading).
+// Rate us, quit, What's New, the clock check, and the debug scenes (GameTest, Loading).
 using System;
 using Xunit;
 

@@ -1,4 +1,4 @@
-// Job [O]: promotions and sale banners, from the program's start with a config holding sales
+// Promotions and sale banners, from the program's start with a config holding sales
 // (one live, one past its dates, one outside its spend limit) and a store combo on sale.
 using Xunit;
 

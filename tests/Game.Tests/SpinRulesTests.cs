@@ -1,4 +1,4 @@
-// Job [F]: the rules a spin rests on (wild, scatter, free spins, forced outcomes), played on July 4th,
+// The rules a spin rests on (wild, scatter, free spins, forced outcomes), played on July 4th,
 // the machine whose table has a wild (WILD, item 8). A first start makes the player; the saved theme is then written to the prefs.
 using System;
 using System.IO;

@@ -1,4 +1,4 @@
-// Job [F]: a player spins a machine and is paid for what lands; the machine table it rests on.
+// A player spins a machine and is paid for what lands; the machine table it rests on.
 using UnityEngine;
 using Xunit;
 

@@ -1,4 +1,4 @@
-// Job [E]: the game starts, reaches a machine and pays the welcome bonus.
+// The game starts, reaches a machine and pays the welcome bonus.
 using Xunit;
 
 public class StartTests

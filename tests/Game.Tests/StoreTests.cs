@@ -1,4 +1,4 @@
-// Job [K]: the store, boosters and purchases. Billing answers unpaid; only the in-process test below
+// The store, boosters and purchases. Billing answers unpaid; only the in-process test below
 // makes purchases succeed, through the billing stand-in's test-only call.
 using System;
 using System.IO;

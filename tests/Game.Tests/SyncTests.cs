@@ -1,4 +1,4 @@
-// Job [P]: saving the signed-in player's data to the server (the Parse stand-in's store) and syncing it
+// Saving the signed-in player's data to the server (the Parse stand-in's store) and syncing it
 // on another device. A responder on 127.0.0.1 stands for the internet where the code probes it.
 using System;
 using System.Collections.Generic;
