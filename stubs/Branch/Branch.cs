@@ -1,5 +1,5 @@
 // Stand-in for the Branch deep-linking and referral SDK (global Branch, BranchUniversalObject,
-// BranchLinkProperties and the callback delegates), written from GameController and SlotGame.12, plus what the
+// BranchLinkProperties and the callback delegates), written from GameController and SlotGame.MiniGamesAndRewards, plus what the
 // game's BranchManager needs to share a link and report events. A plain stand-in, no Branch service:
 // - initSession answers on the next frame with no link opened (an empty universal object);
 // - credits are kept per bucket where the Branch service would hold them: branch-credits.json in the game's data

@@ -1,6 +1,6 @@
 // Stand-in for the SessionM rewards SDK (global SessionM component, SessionMEventListener static events,
 // SessionState, UserAction, ActivityType, IAchievementData, AchievementData), written from SessionMManager,
-// SessionMListenerSlots and SlotGame.11. A plain stand-in, no SessionM service: the SessionM component (on the
+// SessionMListenerSlots and SlotGame.DailyBonusAndNotifications. A plain stand-in, no SessionM service: the SessionM component (on the
 // scene's SessionM object) opens a session when enabled and closes it when disabled; actions are counted and
 // printed; the portal prints a line, is presented, and is dismissed on the next frame.
 using System;

@@ -1,5 +1,5 @@
 // Stand-in for the SimpleJSON library (namespace SimpleJSON), written from how LobbyScreen, NotificationManager
-// and SlotGame.11 use it: JSONNode.Parse, JSONClass, key indexers that create the path on write, Value,
+// and SlotGame.DailyBonusAndNotifications use it: JSONNode.Parse, JSONClass, key indexers that create the path on write, Value,
 // AsInt/AsBool/AsFloat (read, and AsInt written), string <-> node conversions, and ToString() writing JSON back.
 // A key that is missing reads as an empty node that compares equal to null and whose Value is "";
 // assigning through it adds it (and any missing parents) to the tree. Parsing is done by System.Text.Json.
