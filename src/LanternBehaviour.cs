@@ -26,7 +26,7 @@ public class LanternBehaviour : MonoBehaviour
     }
     /// <summary>
     /// Static, so it outlives any one lantern and is shared by every instance; entries are added on
-    /// start and removed on exit or when all are destroyed together.
+    /// start and removed on exit, when a lantern is destroyed, or when all are destroyed together.
     /// </summary>
     public static List< GameObject> m_createdLanternsList = new List<GameObject>();
 
