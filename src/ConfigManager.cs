@@ -1843,25 +1843,28 @@ public class ConfigManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Drops the dots and compares the rest as integers, so "1.2.3" becomes 123 and "1.3.0" becomes
-	/// 130, and 130 &gt; 123 gives 1. int.Parse throws if anything other than digits and dots
-	/// remains.
+	/// Compares the dot-separated parts as integers from the left, a missing part counting as 0, so
+	/// "1.10.0" is above "1.9.5" and "2.0" is above "1.5.8". int.Parse throws if a part holds
+	/// anything other than digits.
 	/// </summary>
 	private int CompareVersions(string Ver1, string Ver2)
 	{
 		int ret = 0;
-		string ver1Withnodots = Ver1.Replace(".",string.Empty);
-		string ver2Withnodots = Ver2.Replace(".",string.Empty);
+		string[] ver1Parts = Ver1.Split('.');
+		string[] ver2Parts = Ver2.Split('.');
 		
-		int ver1 = int.Parse(ver1Withnodots);
-		int ver2 = int.Parse(ver2Withnodots);
-		
-		if(ver1 == ver2)
-			ret = 0;
-		else if(ver1 > ver2)
-			ret = 1;
-		else
-			ret = -1;
+		for(int i = 0; ret == 0 && i < Math.Max(ver1Parts.Length, ver2Parts.Length); i++)
+		{
+			int ver1 = i < ver1Parts.Length ? int.Parse(ver1Parts[i]) : 0;
+			int ver2 = i < ver2Parts.Length ? int.Parse(ver2Parts[i]) : 0;
+			
+			if(ver1 == ver2)
+				ret = 0;
+			else if(ver1 > ver2)
+				ret = 1;
+			else
+				ret = -1;
+		}
 		
 		return ret;
 	}

@@ -236,14 +236,14 @@ public class DailyBonus : MonoBehaviour
     /// </summary>
     public static void reportInstallBonus()
     {
-        m_lastPlayedDate = System.DateTime.Today.ToString();
+        m_lastPlayedDate = System.DateTime.Today.ToString("s");
         PlayerPrefs.SetString(PK_LASTPLAYEDDATE, m_lastPlayedDate);
     }
 
     /// <summary>
     /// Returns whole calendar days between today and the stored date. No stored date counts as 1,
-    /// so a first launch is eligible. The date is written with DateTime.ToString and read with
-    /// DateTime.Parse, so both depend on the current culture.
+    /// so a first launch is eligible. The date is written in the sortable form ("s"), which reads the
+    /// same under any culture; a date stored in the current culture's form is still read.
     /// </summary>
     private static int GetLastBonusDateDiff()
     {
@@ -252,7 +252,11 @@ public class DailyBonus : MonoBehaviour
         {
             return 1;
         }
-        DateTime lpDateTime = DateTime.Parse(lpDate);
+        DateTime lpDateTime;
+        if (!DateTime.TryParseExact(lpDate, "s", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out lpDateTime))
+        {
+            lpDateTime = DateTime.Parse(lpDate);
+        }
         DateTime currDayDateTime = DateTime.Today;
         TimeSpan dateDiff = currDayDateTime - lpDateTime.Date;
 
@@ -999,7 +1003,7 @@ public class DailyBonus : MonoBehaviour
         {
             m_day1Reward = m_achievedReward;
         }
-        m_lastPlayedDate = System.DateTime.Today.ToString();
+        m_lastPlayedDate = System.DateTime.Today.ToString("s");
     }
     /// <summary>
     /// Bars up to today use the blue prefab, and earlier days are checked. Today's bar is selected

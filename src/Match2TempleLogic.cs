@@ -739,11 +739,15 @@ public class Match2TempleLogic : MonoBehaviour
     void StartGame()
     {
         // Only round 1 records the original wager and applies the price multiplier. Later rounds
-        // keep both.
+        // keep both, and so does a replay of round 1, whose price is already multiplied.
         if (m_currentRoundNo <= 1)
         {
+            bool firstPlay = m_originalWagerAmount == 0;
             m_originalWagerAmount = m_currentWagerAmount;
-            m_nextRoundCandyPrice = m_nextRoundCandyPrice * GetPriceMultiplierByWager();
+            if (firstPlay)
+            {
+                m_nextRoundCandyPrice = m_nextRoundCandyPrice * GetPriceMultiplierByWager();
+            }
         }
         AnimateGong();
         // The target symbol is drawn before the cards get symbols, from the same sprite list.

@@ -478,6 +478,10 @@ public class New_ButtonLogic : MonoBehaviour
 						SwitchSpritesUp.SetActive(false);
 						SwitchSpritesDown.SetActive(true);
 					}
+					else if(GetComponent<SpriteRenderer>() != null && ColorChangeOnToggleObj == null)
+					{
+						GetComponent<SpriteRenderer>().sprite = ToggleSprite;
+					}
 					else if(ColorChangeOnToggleObj.GetComponent<SpriteRenderer>())
 					{
 						ColorChangeOnToggleObj.GetComponent<SpriteRenderer>().color = new Color(DefaultColor.r, 
@@ -559,10 +563,35 @@ public class New_ButtonLogic : MonoBehaviour
 		else
 		{
 			// On a cancelled tap an unselected button returns to its idle look, while a selected
-			// section tab keeps its selected look.
+			// section tab keeps its selected look, and so does a toggle that is on.
 			if(!ButtonStateOn)
 			{
 				resetSpriteState();
+				if(CurrentType == TypeOfButton.Toggle && !ToggleOn)
+				{
+					if(ToggleSprite != null)
+					{
+						GetComponent<SpriteRenderer>().sprite = ToggleSprite;
+					}
+					else if(ColorChangeOnToggleObj.GetComponent<SpriteRenderer>() != null)
+					{
+						ColorChangeOnToggleObj.GetComponent<SpriteRenderer>().color = new Color(DefaultColor.r, 
+						                                                                     DefaultColor.g, 
+						                                                                     DefaultColor.b, .5f);
+					}
+					else
+					{
+						foreach(Transform child in ColorChangeOnToggleObj.transform)
+						{
+							if(child.gameObject.GetComponent<SpriteRenderer>())
+							{
+								child.gameObject.GetComponent<SpriteRenderer>().color = new Color(DefaultColor.r, 
+								                                                                              DefaultColor.g, 
+								                                                                              DefaultColor.b, .5f);
+							}
+						}
+					}
+				}
 			}
 			else if (CurrentType != TypeOfButton.SectionType)
 			{

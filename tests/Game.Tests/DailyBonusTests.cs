@@ -28,6 +28,12 @@ public class DailyBonusTests
 		Assert.Equal("7,000", run.ScreenText("m_txtTotalCoinsGO"));
 		Assert.Equal(2, run.PrefInt("DB_CurrentDay"));
 		Assert.Equal(GameRun.Day.Date, DateTime.Parse(run.Prefs()["DB_LPDate"]));
+
+		// the next day on a device set to another culture (day before month): the kept date still reads
+		run.Now = GameRun.Day.AddDays(1);
+		var british = new System.Collections.Generic.Dictionary<string, string> { { "LANG", "en_GB.UTF-8" }, { "LC_ALL", "en_GB.UTF-8" } };
+		run.Play(Start + "tap Jar2;wait 8;screen", env: british);
+		Assert.Equal("3", run.ScreenText("m_collectPopupHeaderDaytextGO"));
 	}
 
 	[Fact]

@@ -71,6 +71,13 @@ public class MiniGames2Tests
 		Assert.Equal("Game Over!", run.ScreenText("m_endGameScreenTitleTextGO"));
 		Assert.Equal("70", run.ScreenText("HUD/m_txtTotalCandyGO"));
 		Assert.Equal("96,000", run.ScreenText("HUD/m_txtTotalCoinsGO"));
+
+		// seed 1 at a 5M wager: two misses lose round 1, the replay costs 10 and a match there keeps round 2 at 10
+		var big = new GameRun();
+		big.Play(OpenTemple.Replace("type 4 100000", "type 4 250000000") + "tap Card1;wait 4;tap Card2;wait 5;"
+			+ "tap PlayAgainButton;wait 8;tap Card1;wait 4;tap Card2;wait 5;screen", "GameTest", 1);
+		Assert.Equal("75", big.ScreenText("HUD/m_txtTotalCandyGO"));
+		Assert.Equal("Play with 10", big.ScreenText("m_endGameScreenNextRoundBtnCandyPriceTextGO"));
 	}
 
 	[Fact]

@@ -39,7 +39,7 @@ public class PopupsTests
 		Assert.Equal("Later", offered.ScreenText("m_genericPopupGO/Theme3_Btn1/Label"));
 		Assert.Equal("Update", offered.ScreenText("m_genericPopupGO/Theme3_Btn2/Label"));
 
-		GameRun forced = SecondStartWith("9.0.0");
+		GameRun forced = SecondStartWith("2.0");
 		Assert.Equal("Update", forced.ScreenText("m_genericPopupGO/Theme3_Btn1/Label"));
 		Assert.Null(forced.ScreenText("m_genericPopupGO/Theme3_Btn2/Label"));
 		Assert.Contains("OpenURL: market://details", forced.Output);
