@@ -1843,30 +1843,12 @@ public class ConfigManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Compares the dot-separated parts as integers from the left, a missing part counting as 0, so
-	/// "1.10.0" is above "1.9.5" and "2.0" is above "1.5.8". int.Parse throws if a part holds
-	/// anything other than digits.
+	/// Compares the dot-separated parts as integers from the left, as GameSaveManager does for the
+	/// stored version, so "1.10.0" is above "1.9.5" and "2.0" is above "1.5.8".
 	/// </summary>
 	private int CompareVersions(string Ver1, string Ver2)
 	{
-		int ret = 0;
-		string[] ver1Parts = Ver1.Split('.');
-		string[] ver2Parts = Ver2.Split('.');
-		
-		for(int i = 0; ret == 0 && i < Math.Max(ver1Parts.Length, ver2Parts.Length); i++)
-		{
-			int ver1 = i < ver1Parts.Length ? int.Parse(ver1Parts[i]) : 0;
-			int ver2 = i < ver2Parts.Length ? int.Parse(ver2Parts[i]) : 0;
-			
-			if(ver1 == ver2)
-				ret = 0;
-			else if(ver1 > ver2)
-				ret = 1;
-			else
-				ret = -1;
-		}
-		
-		return ret;
+		return GameSaveManager.CompareVersions(Ver1, Ver2);
 	}
 
 	public string GetWhatsNewData()

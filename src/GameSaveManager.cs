@@ -145,7 +145,7 @@ public class GameSaveManager : MonoBehaviour
 		}
 	}
 
-	private static int CompareVersions(string a, string b)
+	public static int CompareVersions(string a, string b)
 	{
 		string[] pa = a.Split('.');
 		string[] pb = b.Split('.');

@@ -1,5 +1,6 @@
 // The daily bonus from the program's start, with the last bonus date written into the prefs.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using Xunit;
 
@@ -31,7 +32,7 @@ public class DailyBonusTests
 
 		// the next day on a device set to another culture (day before month): the kept date still reads
 		run.Now = GameRun.Day.AddDays(1);
-		var british = new System.Collections.Generic.Dictionary<string, string> { { "LANG", "en_GB.UTF-8" }, { "LC_ALL", "en_GB.UTF-8" } };
+		var british = new Dictionary<string, string> { { "LANG", "en_GB.UTF-8" }, { "LC_ALL", "en_GB.UTF-8" } };
 		run.Play(Start + "tap Jar2;wait 8;screen", env: british);
 		Assert.Equal("3", run.ScreenText("m_collectPopupHeaderDaytextGO"));
 	}
